@@ -59,7 +59,7 @@ public class DungeonRenderer : MonoBehaviour {
 		if(data != null && director.dungeonLevel <= data.lastFloor) {
 				floorData = data.floors[director.dungeonLevel - 1];
 				dungeonName = data.name;
-				director.dungeonLevel = data.currentFloor;
+				data.currentFloor = director.dungeonLevel;
 		// New dungeon
 		} else {
 			

@@ -75,7 +75,7 @@ public class Overworld : MonoBehaviour
 			placeSites(continentGen.data.siteFiles);
 		}
 
-		mapTexture = Utils.DrawGridOnTexture(grid);
+		mapTexture = continentGen.DrawGridOnTexture(grid);
 
 		worldSize = new Vector2(grid.GetLength(0),grid.GetLength(1));
 

@@ -64,7 +64,7 @@ public class OverworldController : MonoBehaviour {
 			data = new CharacterData();
 
 			// randomize character
-			Culture cult = Culture.fromFile("cultures_base.json.txt");
+			Culture cult = Culture.fromFile("cultures_base.json");
 			data.name = string.Format("{0} {1}", cult.male[UnityEngine.Random.Range(0,cult.male.Count)], cult.createSurname());
 
 			// place character in world

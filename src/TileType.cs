@@ -1,0 +1,6 @@
+/// <summary>
+/// Kind of overworld tile (Overworld.generateMap).
+/// </summary>
+public enum TileType {
+	Grass
+}
