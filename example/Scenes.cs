@@ -182,7 +182,10 @@ public static class Scenes
 			GameObject ghost = Child(start.transform, "Ghost_P" + i);
 			Child(ghost.transform, "revive").AddComponent<CompoundMeter>();
 		}
-		Child(null, "StartChunk");
+		// The start room opens its back wall for the side room behind it on the first level.
+		GameObject side = Child(Child(null, "StartChunk").transform, "side_back");
+		side.AddComponent<ProcgenSubtractor>().requiredInput = 180;
+		Child(side.transform, "wall");
 
 		GameObject cam = Child(null, "Main Camera");
 		cam.tag = "MainCamera";

@@ -92,10 +92,11 @@ namespace UnityEngine
 
 		static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f); }
 
-		// PNG rows run top-down, texture rows bottom-up.
+		// PNG rows run top-down, texture rows bottom-up. Always with alpha: BigGustave's RGB-only
+		// images don't read back right.
 		public byte[] EncodeToPNG()
 		{
-			PngBuilder png = PngBuilder.Create(width, height, hasAlpha);
+			PngBuilder png = PngBuilder.Create(width, height, true);
 			for (int y = 0; y < height; y++)
 				for (int x = 0; x < width; x++)
 				{
