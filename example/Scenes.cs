@@ -69,7 +69,7 @@ public static class Scenes
 		title.credits = Text(gui, "credits", "credits");
 		title.credits.gameObject.active = false;
 		title.goldDisplay = new GUIText[] { Text(gui, "gold", "") };
-		title.timerMeter = Child(gui, "timer").AddComponent<BlockMeter>();
+		title.timerMeter = Text(gui, "timer", "").gameObject.AddComponent<BlockMeter>();
 		title.timerMeter.maxBlocks = 20;
 
 		GUIToggleButton music = Child(gui, "music").AddComponent<GUIToggleButton>();
