@@ -155,6 +155,7 @@ public static class Scenes
 		p.AddComponent<Inventory>();
 		DodgeAbility dodge = p.AddComponent<DodgeAbility>();
 		dodge.dodgeEffect = Host.MakeAsset(new GameObject("dodge_dust"));
+		dodge.dodgeForce = 200;
 		p.AddComponent<SprintAbility>();
 		p.AddComponent<ComboAbility>();
 		p.AddComponent<SphereCollider>();
