@@ -52,7 +52,7 @@ public class OverworldController : MonoBehaviour {
 			Debug.Log("loaded character " + characterFile);
 
 			// A save with a zero time gets the same starting date as a new character.
-			if(data.time==0) {
+			if(data != null && data.time==0) {
 				DateTime now = new DateTime(700, 5, 1, 10, 0, 0);
 				data.time = now.Ticks;
 			}
@@ -148,7 +148,7 @@ public class OverworldController : MonoBehaviour {
 			characterFile = string.Format("../Save/character_{0}.json",data.name);
 		}
 
-		data.worldPosition = SerializedData.BaseData.StoreFakeVector2(transform.position);
+		data.worldPosition = SerializedData.BaseData.StoreFakeVector2(transform.position - new Vector3(0.5f, 0, 0.5f));
 		data.time = dayNight.gameTime.Ticks;
 		data.SaveToFile(characterFile);
 
