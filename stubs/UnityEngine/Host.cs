@@ -91,6 +91,7 @@ namespace UnityEngine
 						Call(b, "Awake");
 					}
 				foreach (MonoBehaviour b in fresh) b.Refresh();
+				DestroyDue(); // as in Unity, what Awake destroys is gone before Start
 				foreach (MonoBehaviour b in all)
 					if (b.awoken && !b.started && Runs(b))
 					{
@@ -119,12 +120,17 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in all) if (b.started && Runs(b)) Call(b, method);
 		}
 
-		static void EndOfFrame()
+		static void DestroyDue()
 		{
 			List<KeyValuePair<Object, double>> due = pendingDestroys.FindAll(p => p.Value <= Time.T + 1e-6);
 			pendingDestroys.RemoveAll(p => p.Value <= Time.T + 1e-6);
 			foreach (KeyValuePair<Object, double> p in due) DestroyNow(p.Key);
 			Tidy();
+		}
+
+		static void EndOfFrame()
+		{
+			DestroyDue();
 			if (pendingLevel != null)
 			{
 				string name = pendingLevel;
