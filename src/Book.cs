@@ -50,7 +50,7 @@ public class Book : MonoBehaviour {
                     currentPage += 2;
                     RenderPageText(currentPage);
                     audio.Play();
-                } else if (currentPage > 0) {
+                } else if (dir < 0 && currentPage > 0) {
                     currentPage -= 2;
                     RenderPageText(currentPage);
                     audio.Play();

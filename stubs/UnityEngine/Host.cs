@@ -196,9 +196,9 @@ namespace UnityEngine
 			if (result is IEnumerator e) Coroutine.Start(b, e, m.Name);
 		}
 
-		// The overload for a message's value: the most specific parameter type that takes it, then a
-		// numeric widening (int to float), then no parameter. Without a value: no parameter, else
-		// one parameter given null / default.
+		// The overload for a message's value: the most specific parameter type that takes it (of equal
+		// ones, the most derived class's, as Unity calls only that), then a numeric widening (int to
+		// float), then no parameter. Without a value: no parameter, else one parameter given null / default.
 		internal static MethodInfo Pick(Type type, string name, object value, out object[] args)
 		{
 			MethodInfo[] ms = Methods(type, name);
@@ -211,7 +211,7 @@ namespace UnityEngine
 				foreach (MethodInfo m in ms)
 				{
 					ParameterInfo[] ps = m.GetParameters();
-					if (ps.Length == 1 && ps[0].ParameterType.IsInstanceOfType(value) && (best == null || bestType.IsAssignableFrom(ps[0].ParameterType)))
+					if (ps.Length == 1 && ps[0].ParameterType.IsInstanceOfType(value) && (best == null || bestType != ps[0].ParameterType && bestType.IsAssignableFrom(ps[0].ParameterType)))
 					{
 						best = m;
 						bestType = ps[0].ParameterType;

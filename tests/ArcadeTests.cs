@@ -1,0 +1,53 @@
+using UnityEngine;
+using Xunit;
+
+public class ArcadeTests
+{
+	// The arcade title scene as it would hold Director_title_arcade.
+	static Director_title_arcade Build()
+	{
+		Play.Reset();
+		new GameObject("GameSettings").AddComponent<GameSettings>();
+		GameObject go = new GameObject("Director");
+		go.AddComponent<AudioSource>();
+		Director_title_arcade title = go.AddComponent<Director_title_arcade>();
+		title.startLevel = Scenes.Dungeon;
+		title.startTimeout = 2;
+		title.joinSound = new AudioClip { name = "join" };
+		title.pressStart = Scenes.Child(null, "pressStart").AddComponent<GUIText>();
+		title.credits = Scenes.Child(null, "credits").AddComponent<GUIText>();
+		title.timerMeter = Scenes.Child(null, "timer").AddComponent<BlockMeter>();
+		title.timerMeter.gameObject.AddComponent<GUIText>();
+		title.pedestalRoot = Scenes.Child(null, "Pedestals").transform;
+		for (int i = 1; i <= 4; i++) {
+			Scenes.Child(title.pedestalRoot, "Player" + i);
+		}
+		Host.RunFrames(1);
+		return title;
+	}
+
+	[Fact]
+	public void ArcadeTitleJoinsPlayersStartsTheLevelAndCoinLoadsAsgard()
+	{
+		Director_title_arcade title = Build();
+		Assert.False(title.pedestalRoot.Find("Player1").gameObject.active);
+		Play.Press("Start_1");
+		Play.Press("Attack_2");
+		Play.Press("Block_4");
+		GameSettings settings = GameSettings.GetSingleton();
+		Assert.Equal(new bool[] { true, true, false, true }, settings.activePlayers);
+		Assert.True(title.pedestalRoot.Find("Player4").gameObject.active);
+		Assert.False(title.pedestalRoot.Find("Player3").gameObject.active);
+		Assert.Equal(3, title.audio.playedOneShots.Count);
+		Play.Seconds(1);
+		Assert.InRange(title.timerMeter.guiText.text.Length, 3, 7);
+		Assert.NotEqual(Scenes.Dungeon, Application.loadedLevelName);
+		Play.Seconds(1.1f);
+		Assert.Equal(Scenes.Dungeon, Application.loadedLevelName);
+		Assert.True(settings != null && settings.activePlayers[3]);
+
+		Build();
+		Play.Press("Coin");
+		Assert.Equal("6_asgard", Application.loadedLevelName);
+	}
+}
