@@ -205,6 +205,15 @@ public class DungeonTests
 		Assert.True(director.playerDudes[2] != null);
 
 		Play.Seconds(1); // respawns are invincible for 1 s
+		// A ghost shown by a scene's message spends a life; OnReviveAll brings it back healed.
+		Shoot(director.playerDudes[2].gameObject, null, 2);
+		Host.RunFrames(1);
+		director.SendMessage("OnSpawnGhost", 3);
+		Assert.Equal(3, director.lives);
+		director.OnReviveAll();
+		Assert.Equal(20, director.playerDudes[2].GetComponent<Damageable>().Health);
+
+		Play.Seconds(1);
 		director.lives = 0;
 		director.AddTokens(25);
 		foreach (Dude dude in director.playerDudes) {
