@@ -18,15 +18,12 @@ namespace UnityEngine
 	{
 		Vector3[] verts = new Vector3[0];
 		Color[] cols = new Color[0];
-		int[] tris = new int[0];
 
 		public Mesh() { }
 
 		// As in Unity, the arrays are copied in and out.
 		public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = (Vector3[])value.Clone(); } }
 		public Color[] colors { get { return (Color[])cols.Clone(); } set { cols = (Color[])value.Clone(); } }
-		public int[] triangles { get { return (int[])tris.Clone(); } set { tris = (int[])value.Clone(); } }
-		public int vertexCount { get { return verts.Length; } }
 
 		public Bounds bounds
 		{
@@ -42,12 +39,11 @@ namespace UnityEngine
 				return new Bounds((lo + hi) * 0.5f, hi - lo);
 			}
 		}
-		public void RecalculateBounds() { }
 
 		// The per-object copy MeshFilter.mesh makes.
 		internal Mesh Copy()
 		{
-			return new Mesh { name = name + " Instance", verts = verts, cols = cols, tris = tris };
+			return new Mesh { name = name + " Instance", verts = verts, cols = cols };
 		}
 	}
 
@@ -82,13 +78,6 @@ namespace UnityEngine
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public void SetPixels(Color[] colors) { for (int i = 0; i < pixels.Length; i++) pixels[i] = Store(colors[i]); }
 		public void Apply() { }
-		public bool Resize(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-			pixels = new Color[width * height];
-			return true;
-		}
 
 		static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f); }
 

@@ -7,8 +7,6 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1;
-		public bool loop;
 		public bool playOnAwake = true;
 		public List<AudioClip> playedOneShots = new List<AudioClip>();
 		bool? playing;  // null until Play, Stop or Pause: until then the clip plays on awake, as Unity's default
@@ -20,8 +18,7 @@ namespace UnityEngine
 		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { playedOneShots.Add(clip); }
+		public void PlayOneShot(AudioClip clip) { playedOneShots.Add(clip); }
 	}
 
 	// A clip's state. Its time runs on game time (Time.time) while it plays, once through, then it
@@ -87,11 +84,8 @@ namespace UnityEngine
 			s.Play();
 			return true;
 		}
-		public bool Play() { foreach (string n in states.Keys) return Play(n); return false; }
 		public void Stop() { foreach (AnimationState s in states.Values) s.Stop(); }
-		public void Stop(string name) { this[name].Stop(); }
 		public void Rewind() { foreach (AnimationState s in states.Values) s.time = 0; }
-		public void Rewind(string name) { this[name].time = 0; }
 	}
 
 	public class GUIText : Behaviour

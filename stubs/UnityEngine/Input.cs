@@ -53,7 +53,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return Down("k:" + key); }
 		public static bool GetMouseButton(int button) { return mouse.Contains(button); }
 		public static bool GetMouseButtonDown(int button) { return Down("m:" + button); }
-		public static bool GetMouseButtonUp(int button) { return Up("m:" + button); }
 		public static bool anyKeyDown { get { foreach (string id in now) if (!before.Contains(id)) return true; return false; } }
 	}
 
