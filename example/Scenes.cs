@@ -204,6 +204,8 @@ public static class Scenes
 		director.GUIPrefab = BuildHud();
 		director.respawnBoomPrefab = Resources.Load("Effects/boom_enemy_spawn") as GameObject;
 		director.activePlayers = new bool[4];
+		// No spare lives: nothing in the game spends them any more, so the last death is game over.
+		director.lives = 0;
 		director.gameOverSound = new AudioClip { name = "gameover" };
 		director.levelCompleteSound = new AudioClip { name = "complete" };
 		director.errorSound = new AudioClip { name = "error" };

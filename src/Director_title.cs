@@ -269,8 +269,8 @@ public class Director_title : MonoBehaviour
 		int cost = Utils.GetDepthCost(depth);
 		int gold = PlayerPrefs.GetInt("totalGold");
 		
-		// If the player cannot afford the depth, only the error sound plays and startingGame stays
-		// true, so later presses are ignored.
+		// If the player cannot afford the depth, only the error sound plays and startingGame is
+		// cleared, so another depth can still be chosen.
 		if(cost <= gold) {
 			// spend money
 			int newGold = gold - Utils.GetDepthCost(depth);
@@ -296,6 +296,7 @@ public class Director_title : MonoBehaviour
 			}
 		} else {
 			audio.PlayOneShot(errorSound);
+			startingGame = false;
 		}
 	}
 	

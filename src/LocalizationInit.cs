@@ -10,7 +10,7 @@ public class LocalizationInit : MonoBehaviour
 		// The order is the inspector value, then the saved preference, then English.
 		if (string.IsNullOrEmpty(currentLanguage))
 		{
-			currentLanguage = PlayerPrefs.GetString("currentLanguage");
+			currentLanguage = PlayerPrefs.GetString("language");
 		}
 		
 		if (string.IsNullOrEmpty(currentLanguage))

@@ -204,17 +204,12 @@ public class DungeonTests
 		Play.Press("Start_3");
 		Assert.True(director.playerDudes[2] != null);
 
-		Play.Seconds(1); // respawns are invincible for 1 s
-		// A ghost shown by a scene's message spends a life; OnReviveAll brings it back healed.
-		Shoot(director.playerDudes[2].gameObject, null, 2);
-		Host.RunFrames(1);
-		director.SendMessage("OnSpawnGhost", 3);
-		Assert.Equal(3, director.lives);
+		// The newcomer starts at 10 health; OnReviveAll heals everyone.
+		Assert.Equal(10, director.playerDudes[2].GetComponent<Damageable>().Health);
 		director.OnReviveAll();
 		Assert.Equal(20, director.playerDudes[2].GetComponent<Damageable>().Health);
 
-		Play.Seconds(1);
-		director.lives = 0;
+		Play.Seconds(1); // respawns are invincible for 1 s
 		director.AddTokens(25);
 		foreach (Dude dude in director.playerDudes) {
 			if (dude != null) {

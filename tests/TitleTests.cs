@@ -33,7 +33,7 @@ public class TitleTests
 	}
 
 	[Fact]
-	public void ADepthTheGoldCantPayPlaysTheErrorSoundAndLoadsNothing()
+	public void ADepthTheGoldCantPayPlaysTheErrorSoundAndLoadsNothingThenDepthOneStarts()
 	{
 		Director_title title = StartTitle(10);
 		title.SetGameType("single");
@@ -42,6 +42,11 @@ public class TitleTests
 		Assert.Equal(Scenes.Title, Application.loadedLevelName);
 		Assert.Equal(10, PlayerPrefs.GetInt("totalGold"));
 		Assert.Contains(title.errorSound, title.audio.playedOneShots);
+
+		// The free depth 1 still starts.
+		title.OnBeginPlay(1);
+		Host.RunFrames(1);
+		Assert.Equal(Scenes.Dungeon, Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -107,6 +112,11 @@ public class TitleTests
 		Assert.Equal("ru", PlayerPrefs.GetString("language"));
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.Matches("[А-Яа-я]", GameObject.Find("gold").guiText.text);
+
+		// A later scene's LocalizationInit with its field left empty keeps the title's choice.
+		new GameObject("init").AddComponent<LocalizationInit>();
+		Host.RunFrames(1);
+		Assert.Matches("[А-Яа-я]", Localization.Get("depth"));
 		Localization.SetLanguage("en");
 	}
 
