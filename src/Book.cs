@@ -33,6 +33,7 @@ public class Book : MonoBehaviour {
     }
     
     private void OnGrabbed(){
+        owner.SendMessage("OnGrabSuccess", gameObject);
         if(!opened){
             // The guard keeps a second grab from restarting the opening sequence.
             SendMessage("OnOpen");

@@ -45,6 +45,8 @@ public class MeleeWeaponPickup : MonoBehaviour
 	
 	void OnGrabbed(Dude dude)
 	{
+		dude.SendMessage("OnGrabSuccess", this.gameObject);
+		
 		SwordzDude guy = dude.GetComponent(typeof(SwordzDude)) as SwordzDude;
 		
 		if (guy == null)

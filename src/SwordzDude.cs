@@ -1,6 +1,8 @@
+using System.Collections;
 using UnityEngine;
 
-// A sword fighter: its weapon, its state flags, its pockets, and the grab of the thing in reach.
+// A sword fighter: its weapon and its combo of swings, its state flags, its pockets, and the grab of
+// the thing in reach.
 public class SwordzDude : MonoBehaviour {
 	
 	[System.Serializable]
@@ -18,6 +20,9 @@ public class SwordzDude : MonoBehaviour {
 	public GameObject startingWeaponPrefab;
 	public float telegraphRate = 1f;
 	public float stunResistance = 0f;
+	// How long one swing of the combo lasts, and how long after it the next press still follows on.
+	public float swingTime = 0.3f;
+	public float comboTime = 0.5f;
 	
 	// True while a Book holds the player (between OnDisable and OnEnable).
 	public bool isDisabled {
@@ -27,6 +32,10 @@ public class SwordzDude : MonoBehaviour {
 	
 	private GameObject inReach;
 	private GameObject held;
+	
+	private int nextSwing;
+	private bool swingPressed;
+	private float lastSwingEnd;
 	
 	void Start() {
 		// Director may have equipped one already.
@@ -113,7 +122,8 @@ public class SwordzDude : MonoBehaviour {
 		isDisabled = false;
 	}
 	
-	// The grab: SwordzPlayer calls Grab when Attack goes down and Release when it comes up.
+	// The grab: SwordzPlayer calls Grab when Attack goes down (a swing if nothing takes it) and
+	// Release when it comes up.
 	void OnTriggerEnter(Collider other) {
 		inReach = other.gameObject;
 	}
@@ -128,6 +138,50 @@ public class SwordzDude : MonoBehaviour {
 		if (inReach != null) {
 			// A receiver that accepts answers OnGrabSuccess.
 			inReach.SendMessage("OnGrabbed", GetComponent(typeof(Dude)) as Dude, SendMessageOptions.DontRequireReceiver);
+		}
+		// Nothing took the grab: the press is a swing.
+		if (held == null) {
+			Attack();
+		}
+	}
+	
+	// A press during a swing or a dodge is kept for when it ends.
+	public void Attack() {
+		if (status.attacking || status.dodging) {
+			swingPressed = true;
+		} else {
+			StartCoroutine(Swing());
+		}
+	}
+	
+	// Sent by DodgeAbility when the dodge ends.
+	void OnFollowUp() {
+		if (swingPressed) {
+			swingPressed = false;
+			Attack();
+		}
+	}
+	
+	IEnumerator Swing() {
+		// After the last swing, or a pause without presses, the combo starts over.
+		if (nextSwing >= mainWeapon.swingPrefabs.Length || Time.time - lastSwingEnd > comboTime) {
+			nextSwing = 0;
+		}
+		status.attacking = true;
+		GameObject swing = (GameObject) Instantiate(mainWeapon.swingPrefabs[nextSwing], transform.position, transform.rotation);
+		Bullet bullet = swing.GetComponent(typeof(Bullet)) as Bullet;
+		bullet.data = new DamageEvent();
+		bullet.data.damage = mainWeapon.swingDamage[nextSwing];
+		bullet.data.team = (GetComponent(typeof(Dude)) as Dude).team;
+		bullet.data.owner = gameObject;
+		nextSwing++;
+		
+		yield return new WaitForSeconds(swingTime);
+		Destroy(swing);
+		status.attacking = false;
+		lastSwingEnd = Time.time;
+		if (!status.dodging) {
+			OnFollowUp();
 		}
 	}
 	

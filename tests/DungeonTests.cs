@@ -165,6 +165,12 @@ public class DungeonTests
 		Assert.Equal(40, elite.GetComponent<Damageable>().maxHealth);
 		Assert.Equal(7.5f, elite.GetComponent<Dude>().moveSpeed);
 		Assert.Equal(new[] { 10, 10, 20 }, elite.GetComponent<SwordzDude>().mainWeapon.swingDamage);
+		// Its swing hurts by the scaled damage.
+		Damageable health = player.GetComponent<Damageable>();
+		int before = health.Health;
+		elite.GetComponent<SwordzDude>().Attack();
+		(UnityEngine.Object.FindObjectOfType(typeof(Bullet)) as Bullet).SendMessage("OnTriggerEnter", player.collider);
+		Assert.Equal(before - 10, health.Health);
 		Assert.Equal("elite", elite.transform.Find("graphics/torso").renderer.sharedMaterial.name);
 	}
 

@@ -128,6 +128,7 @@ public class PlayerTests
 		Assert.Null(old.transform.parent);
 		Assert.Equal(new Vector3(0, 0, 2), old.transform.position);
 		Assert.True(rack == null);
+		Assert.Null(Object.FindObjectOfType(typeof(Bullet))); // the press was a grab, not a swing
 
 		// A powerup stays while the player is at full health, and heals a hurt one.
 		Damageable health = player.GetComponent<Damageable>();
@@ -198,6 +199,55 @@ public class PlayerTests
 		Assert.Equal(50, health.Health);
 		Assert.Equal(0.05f, probe.effect);
 		Assert.Equal(10, bloodlust.currentValues[0]);
+	}
+
+	// Attack pressed next to the enemy; the host delivers the swing's contact, as physics would.
+	static int Swing(GameObject enemy)
+	{
+		Damageable health = enemy.GetComponent<Damageable>();
+		int before = health.Health;
+		Play.Press("Attack_0");
+		(Object.FindObjectOfType(typeof(Bullet)) as Bullet).SendMessage("OnTriggerEnter", enemy.collider);
+		Play.Seconds(0.3f);
+		return before - health.Health;
+	}
+
+	[Fact]
+	public void AttackSwingsTheWeaponsComboAndKillsOpenTheGates()
+	{
+		GameObject player = Dungeon();
+		SwordzDude swordz = player.GetComponent<SwordzDude>();
+		GameObject gate = new GameObject("gate");
+		gate.AddComponent<Gate>();
+		gate.AddComponent<Animation>();
+		gate.AddComponent<AudioSource>();
+		GameObject a = Enemy(new Vector3(0, 0.5f, 1), 25);
+		Host.RunFrames(1);
+
+		// The longsword's combo: 5, 5, 10, then over at 5, which kills the room's last enemy.
+		Assert.Equal(new[] { 5, 5, 10, 5 }, new[] { Swing(a), Swing(a), Swing(a), Swing(a) });
+		Assert.False(swordz.status.attacking);
+		Play.Seconds(0.6f);
+		Assert.True(gate.animation.IsPlaying("gate_open"));
+
+		// ComboAbility level 1 keeps only the first swing.
+		player.GetComponent<ComboAbility>().abilityLevel = 1;
+		swordz.EquipWeaponPrefab(Resources.Load("MeleeWeapons/longsword") as GameObject);
+		GameObject b = Enemy(new Vector3(0, 0.5f, 1), 100);
+		Host.RunFrames(1);
+		Assert.Equal(new[] { 5, 5, 5 }, new[] { Swing(b), Swing(b), Swing(b) });
+
+		// Attack pressed during a dodge swings when the dodge ends; no error is logged.
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		System.IO.TextWriter console = System.Console.Out;
+		System.Console.SetOut(log);
+		Play.Press("Dodge_0");
+		Play.Press("Attack_0");
+		Assert.Null(Object.FindObjectOfType(typeof(Bullet)));
+		Play.Seconds(0.3f);
+		System.Console.SetOut(console);
+		Assert.NotNull(Object.FindObjectOfType(typeof(Bullet)));
+		Assert.DoesNotContain("[Error]", log.ToString());
 	}
 
 	[Fact]
