@@ -8,9 +8,6 @@ public class CSVReader {
 
 	public static string[] read(string path) {
 		TextAsset asset = Resources.Load(path) as TextAsset;
-		if(asset == null)
-			throw new System.IO.FileNotFoundException("no TextAsset in Resources", path);
-
 		List<string> values = new List<string>();
 		foreach(string s in asset.text.Split(',', '\n', '\r')) {
 			string v = s.Trim();

@@ -8,17 +8,13 @@ public static class MeshUtils {
 	/// <summary>
 	/// The mesh's own vertex colours are the mask: a vertex goes to colors[0], [1] or [2] by its
 	/// strongest channel (red, green, blue). With four colours a dark vertex (no channel above 0.5)
-	/// gets colors[3]. Without vertex colours every vertex gets colors[0].
+	/// gets colors[3].
 	/// </summary>
 	public static void WeaponColor(Mesh mesh, Color[] colors) {
 		Color[] mask = mesh.colors;
 		Color[] result = new Color[mesh.vertices.Length];
 
 		for(int i = 0; i < result.Length; i++) {
-			if(mask == null || mask.Length != result.Length) {
-				result[i] = colors[0];
-				continue;
-			}
 			Color m = mask[i];
 			float strongest = Mathf.Max(m.r, Mathf.Max(m.g, m.b));
 			if(colors.Length >= 4 && strongest <= 0.5f)

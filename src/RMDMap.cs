@@ -6,12 +6,11 @@ using UnityEngine;
 public class RMDMap {
 	int width;
 	int height;
-	bool wrap;
 
+	// The map does not wrap around; its one caller asks for none.
 	public RMDMap(int width, int height, bool wrap) {
 		this.width = width;
 		this.height = height;
-		this.wrap = wrap;
 	}
 
 	/// <summary>
@@ -26,9 +25,9 @@ public class RMDMap {
 		float[,] h = new float[size + 1, size + 1];
 
 		h[0,0] = Random.value;
-		h[size,0] = wrap ? h[0,0] : Random.value;
-		h[0,size] = wrap ? h[0,0] : Random.value;
-		h[size,size] = wrap ? h[0,0] : Random.value;
+		h[size,0] = Random.value;
+		h[0,size] = Random.value;
+		h[size,size] = Random.value;
 
 		float range = 0.5f;
 		for(int step = size; step > 1; step /= 2) {
@@ -45,10 +44,7 @@ public class RMDMap {
 			// square: the middle of each edge
 			for(int x = 0; x <= size; x += half) {
 				for(int z = (x + half) % step; z <= size; z += step) {
-					if(wrap && (x == size || z == size))
-						h[x,z] = h[x % size, z % size];
-					else
-						h[x,z] = EdgeAverage(h, x, z, half, size) + Random.Range(-range, range);
+					h[x,z] = EdgeAverage(h, x, z, half, size) + Random.Range(-range, range);
 				}
 			}
 			range *= 0.5f;
@@ -74,7 +70,7 @@ public class RMDMap {
 		return points;
 	}
 
-	// mean of the four neighbours half a step away (wrapped around, or those inside the map)
+	// mean of the four neighbours half a step away that are inside the map
 	float EdgeAverage(float[,] h, int x, int z, int d, int size) {
 		int[] dx = { -d, d, 0, 0 };
 		int[] dz = { 0, 0, -d, d };
@@ -83,11 +79,7 @@ public class RMDMap {
 		for(int k = 0; k < 4; k++) {
 			int nx = x + dx[k];
 			int nz = z + dz[k];
-			if(wrap) {
-				nx = (nx + size) % size;
-				nz = (nz + size) % size;
-			}
-			else if(nx < 0 || nz < 0 || nx > size || nz > size) {
+			if(nx < 0 || nz < 0 || nx > size || nz > size) {
 				continue;
 			}
 			sum += h[nx,nz];

@@ -59,11 +59,7 @@ public class SwordzDude : MonoBehaviour {
 	}
 	
 	public void EquipWeapon(Transform weapon) {
-		Transform mount = animated.Find("weapon");
-		if (mount == null) {
-			mount = animated;
-		}
-		weapon.parent = mount;
+		weapon.parent = animated.Find("weapon");
 		weapon.localPosition = Vector3.zero;
 		weapon.localRotation = Quaternion.identity;
 		weapon.gameObject.SetActive(true);

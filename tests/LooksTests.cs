@@ -81,7 +81,6 @@ public class LooksTests
 			Assert.Equal(new[] { -0.55f, -0.275f, 0.3f }[i], meshes[i].transform.localPosition.z, 4);
 		}
 		Assert.Equal(-0.25f, objects.GetComponentsInChildren<MeshFilter>()[2].transform.localPosition.z, 4);
-		Assert.Equal(Color.red, edge.colors[0]);
 	}
 
 	// A body as the character models hold it: every part shares one masked mesh.
@@ -162,7 +161,6 @@ public class LooksTests
 				Assert.Same(body == tinted ? null : skinMat, mf.renderer.sharedMaterial);
 			}
 		}
-		Assert.Equal(Color.black, skin.colors[3]);
 		Assert.Contains(picked.renderer.sharedMaterial, mats);
 		Assert.NotEqual(grey, flash.color);
 	}

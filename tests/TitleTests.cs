@@ -169,8 +169,8 @@ public class TitleTests
 		list.gameObject.AddComponent<GUITexture>();
 		list.textures = new Texture2D[] { new Texture2D(1, 1), new Texture2D(1, 1) };
 		list.arguments = new string[] { "single", "versus" };
-		list.recipient = button.transform;
-		list.message = "OnNothing";
+		list.recipient = recipient.transform;
+		list.message = "SetText";
 		GUIText text = new GameObject("label").AddComponent<GUIText>();
 		GUITextOutline outline = new GameObject("outline").AddComponent<GUITextOutline>();
 		outline.outlineFont = new Font { name = "outline" };
@@ -189,6 +189,7 @@ public class TitleTests
 		list.OnClicked();
 		list.OnClicked();
 		Assert.Same(list.textures[0], list.guiTexture.texture);
+		Assert.Equal("single", recipient.guiText.text);
 		Assert.Equal(4, text.transform.childCount);
 		Assert.Equal(new Vector2(0, -2), text.transform.GetChild(1).guiText.pixelOffset);
 		Assert.Same(outline.outlineFont, text.transform.GetChild(3).guiText.font);
