@@ -1,24 +1,37 @@
-// The host's part of the Unity player: the title and dungeon scenes, built in code with only the
-// objects the scripts look up and the fields they read, as the scene files would hold them.
+// The host's part of the Unity player: the title, dungeon, arcade title, intro and overworld scenes,
+// built in code with only the objects the scripts look up and the fields they read, as the scene
+// files would hold them.
 using UnityEngine;
 
 public static class Scenes
 {
 	public const string Title = "0_title";
+	public const string ArcadeTitle = "0_title_arcade";
 	public const string Dungeon = "5_midgard";
+	public const string Intro = "990_urverden_intro";
+	public const string World = "991_urverden_overworld";
+	public const string Village = "992_urverden_village";
+	public const string SiteDungeon = "995_urverden_dungeon";
 
-	/// <summary>Registers the scenes in build-settings order: level 0 is the title.</summary>
-	public static void Register()
+	/// <summary>Registers the scenes in build-settings order, by level number: level 0 is the
+	/// title (ArcadeTitle in the arcade build). The village has no layout: it loads empty.</summary>
+	public static void Register(string title = Title)
 	{
-		Host.RegisterScenes(Load, Title, Dungeon);
+		Host.RegisterScenes(Load, title, Dungeon, Intro, World, Village, SiteDungeon);
 	}
 
 	public static void Load(string name)
 	{
 		if (name == Title) {
 			BuildTitle();
-		} else if (name == Dungeon) {
+		} else if (name == ArcadeTitle) {
+			BuildArcadeTitle();
+		} else if (name == Dungeon || name == SiteDungeon) {
 			BuildDungeon();
+		} else if (name == Intro) {
+			BuildIntro();
+		} else if (name == World) {
+			BuildOverworld();
 		}
 	}
 
@@ -208,13 +221,7 @@ public static class Scenes
 		director.levelCompleteSound = new AudioClip { name = "complete" };
 		director.errorSound = new AudioClip { name = "error" };
 		go.AddComponent<DungeonRenderer>();
-		Generator_dungeon gen = go.AddComponent<Generator_dungeon>();
-		gen.turtlePrefab = Host.MakeAsset(new GameObject("turtle"));
-		gen.endChunkPrefab = Room("chunk_end");
-		gen.chunkPrefabs = new GameObject[] { Room("chunk_straight") };
-		gen.turnChunkPrefabs = new GameObject[] { Room("chunk_turn") };
-		gen.junctionChunkPrefabs = new GameObject[] { Room("chunk_junction") };
-		gen.sideChunkPrefabs = new GameObject[] { Room("chunk_side") };
+		Generator_dungeon gen = Generator(go);
 		gen.bigRooms = 3;
 		go.AddComponent<LevelJukebox>().levelMusicNames = new string[] { "dungeon_1", "dungeon_2", "dungeon_3" };
 		go.AddComponent<WrathAbility>();
@@ -224,5 +231,111 @@ public static class Scenes
 	static GameObject Room(string name)
 	{
 		return Resources.Load("Chunks/dungeon/" + name) as GameObject;
+	}
+
+	/// <summary>The dungeon generator with the dungeon rooms, in the dungeon and in the overworld.</summary>
+	static Generator_dungeon Generator(GameObject go)
+	{
+		Generator_dungeon gen = go.AddComponent<Generator_dungeon>();
+		gen.turtlePrefab = Host.MakeAsset(new GameObject("turtle"));
+		gen.endChunkPrefab = Room("chunk_end");
+		gen.chunkPrefabs = new GameObject[] { Room("chunk_straight") };
+		gen.turnChunkPrefabs = new GameObject[] { Room("chunk_turn") };
+		gen.junctionChunkPrefabs = new GameObject[] { Room("chunk_junction") };
+		gen.sideChunkPrefabs = new GameObject[] { Room("chunk_side") };
+		return gen;
+	}
+
+	/// <summary>The arcade build's title (level 0): players join at the pedestals, a countdown.</summary>
+	public static Director_title_arcade BuildArcadeTitle()
+	{
+		new GameObject("GameSettings").AddComponent<GameSettings>();
+		GameObject go = new GameObject("Director");
+		go.AddComponent<AudioSource>();
+		Director_title_arcade title = go.AddComponent<Director_title_arcade>();
+		title.startLevel = Dungeon;
+		title.startTimeout = 2;
+		title.joinSound = new AudioClip { name = "join" };
+		title.pressStart = Child(null, "pressStart").AddComponent<GUIText>();
+		title.credits = Child(null, "credits").AddComponent<GUIText>();
+		title.timerMeter = Child(null, "timer").AddComponent<BlockMeter>();
+		title.timerMeter.gameObject.AddComponent<GUIText>();
+		title.pedestalRoot = Child(null, "Pedestals").transform;
+		for (int i = 1; i <= 4; i++) {
+			Child(title.pedestalRoot, "Player" + i);
+		}
+		return title;
+	}
+
+	/// <summary>The intro: its stages intro_N and intro_post_N, ticked in one after another.</summary>
+	public static Director_intro_interbeing BuildIntro()
+	{
+		Director_intro_interbeing d = new GameObject("Director").AddComponent<Director_intro_interbeing>();
+		d.textRoot = new GameObject("Text").transform;
+		foreach (string n in new string[] { "intro_1", "intro_2", "intro_post_1" }) {
+			GameObject t = Child(d.textRoot, n);
+			t.AddComponent<GUIText>();
+			t.AddComponent<TextTicker>().text = new string[] { "Long ago", n };
+			t.active = false;
+		}
+		return d;
+	}
+
+	// A prefab for the overworld: the land chunk, a village or a dungeon site, with its label.
+	static GameObject OverworldAsset(string name, string tag)
+	{
+		GameObject go = new GameObject(name);
+		go.tag = tag;
+		go.AddComponent<MeshRenderer>();
+		go.AddComponent<SphereCollider>().isTrigger = true;
+		go.AddComponent<Site>();
+		Child(go.transform, "label").AddComponent<TextMesh>();
+		return Host.MakeAsset(go);
+	}
+
+	/// <summary>The overworld: the continent, its chunks and sites around the character, who walks
+	/// from player 1's stick, the minimap and the GUI.</summary>
+	public static OverworldController BuildOverworld()
+	{
+		GameObject w = new GameObject("Overworld");
+		ContinentGenerator gen = w.AddComponent<ContinentGenerator>();
+		gen.dungeonGen = Generator(w);
+		gen.dungeonGen.mainRooms = 6;
+		gen.dungeonGen.bigRooms = 2;
+		w.AddComponent<MeshRenderer>();
+		w.AddComponent<WorldMaterial>().generator = gen;
+
+		Overworld ow = w.AddComponent<Overworld>();
+		ow.continentGen = gen;
+		ow.scenery = new GameObject("Scenery").transform;
+		ow.chunkPrefab = OverworldAsset("chunk", "Untagged");
+		ow.villagePrefab = OverworldAsset("village", "OverworldSite");
+		ow.dungeonPrefab = OverworldAsset("dungeon", "OverworldSite");
+
+		GameObject p = new GameObject("Player");
+		p.AddComponent<Dude>().moveSpeed = 4;
+		p.AddComponent<DudeController>();
+		ow.focus = p.transform;
+		OverworldController c = p.AddComponent<OverworldController>();
+		c.overworld = ow;
+		GameObject inventory = new GameObject("Inventory");
+		Transform equip = Child(inventory.transform, "equip").transform;
+		for (int i = 1; i <= 3; i++) {
+			Child(Child(equip, "slot_" + i).transform, "item").AddComponent<GUITexture>();
+		}
+		c.inventoryGui = inventory.AddComponent<GUI_Inventory>();
+		c.settings = new GameObject("GameSettings").AddComponent<GameSettings>();
+		c.siteGUI = new GameObject("SiteGUI").transform;
+		Child(c.siteGUI, "text").AddComponent<GUIText>();
+		c.siteGUI.gameObject.SetActiveRecursively(false);
+		c.overworldGUI = new GameObject("OverworldGUI").transform;
+		c.dayNight = new GameObject("DayNight").AddComponent<DayNightCycle>();
+
+		Minimap map = new GameObject("Minimap").AddComponent<Minimap>();
+		map.gameObject.AddComponent<GUITexture>();
+		map.overworld = ow;
+		map.player = p.transform;
+		map.playerDot = Child(map.transform, "dot").AddComponent<GUITexture>();
+		return c;
 	}
 }

@@ -7,21 +7,7 @@ public class ArcadeTests
 	static Director_title_arcade Build()
 	{
 		Play.Reset();
-		new GameObject("GameSettings").AddComponent<GameSettings>();
-		GameObject go = new GameObject("Director");
-		go.AddComponent<AudioSource>();
-		Director_title_arcade title = go.AddComponent<Director_title_arcade>();
-		title.startLevel = Scenes.Dungeon;
-		title.startTimeout = 2;
-		title.joinSound = new AudioClip { name = "join" };
-		title.pressStart = Scenes.Child(null, "pressStart").AddComponent<GUIText>();
-		title.credits = Scenes.Child(null, "credits").AddComponent<GUIText>();
-		title.timerMeter = Scenes.Child(null, "timer").AddComponent<BlockMeter>();
-		title.timerMeter.gameObject.AddComponent<GUIText>();
-		title.pedestalRoot = Scenes.Child(null, "Pedestals").transform;
-		for (int i = 1; i <= 4; i++) {
-			Scenes.Child(title.pedestalRoot, "Player" + i);
-		}
+		Director_title_arcade title = Scenes.BuildArcadeTitle();
 		Host.RunFrames(1);
 		return title;
 	}

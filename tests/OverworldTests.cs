@@ -8,7 +8,7 @@ using Xunit;
 
 public class OverworldTests
 {
-	const string Intro = "990_urverden_intro", World = "991_urverden_overworld", Dungeon = "995_urverden_dungeon";
+	const string Intro = Scenes.Intro, World = Scenes.World, Dungeon = Scenes.SiteDungeon;
 
 	// Saves land in a temp folder: "../Save" beside "run", "./world_<seed>" inside it.
 	static void InTemp(Action test)
@@ -19,86 +19,11 @@ public class OverworldTests
 		try {
 			Environment.CurrentDirectory = Path.Combine(tmp, "run");
 			Host.Reset();
-			Host.RegisterScenes(n => { if (n == World) BuildOverworld(); if (n == Intro) BuildIntro(); }, Scenes.Title, Intro, World, Dungeon);
+			Scenes.Register();
 			test();
 		} finally {
 			Environment.CurrentDirectory = old;
 			Directory.Delete(tmp, true);
-		}
-	}
-
-	static GameObject Asset(string name, string tag)
-	{
-		GameObject go = new GameObject(name);
-		go.tag = tag;
-		go.AddComponent<MeshRenderer>();
-		go.AddComponent<SphereCollider>().isTrigger = true;
-		go.AddComponent<Site>();
-		Scenes.Child(go.transform, "label").AddComponent<TextMesh>();
-		return Host.MakeAsset(go);
-	}
-
-	static GameObject Icons(Transform gui)
-	{
-		Transform equip = Scenes.Child(gui, "equip").transform;
-		for (int i = 1; i <= 3; i++) {
-			Scenes.Child(Scenes.Child(equip, "slot_" + i).transform, "item").AddComponent<GUITexture>();
-		}
-		return gui.gameObject;
-	}
-
-	static void BuildOverworld()
-	{
-		GameObject w = new GameObject("Overworld");
-		ContinentGenerator gen = w.AddComponent<ContinentGenerator>();
-		Generator_dungeon dg = gen.dungeonGen = w.AddComponent<Generator_dungeon>();
-		dg.turtlePrefab = Host.MakeAsset(new GameObject("turtle"));
-		Func<string, GameObject> room = n => Resources.Load("Chunks/dungeon/chunk_" + n) as GameObject;
-		dg.endChunkPrefab = room("end");
-		dg.chunkPrefabs = new[] { room("straight") };
-		dg.turnChunkPrefabs = new[] { room("turn") };
-		dg.junctionChunkPrefabs = new[] { room("junction") };
-		dg.sideChunkPrefabs = new[] { room("side") };
-		dg.mainRooms = 6;
-		dg.bigRooms = 2;
-		w.AddComponent<MeshRenderer>();
-		w.AddComponent<WorldMaterial>().generator = gen;
-
-		Overworld ow = w.AddComponent<Overworld>();
-		ow.continentGen = gen;
-		ow.scenery = new GameObject("Scenery").transform;
-		ow.chunkPrefab = Asset("chunk", "Untagged");
-		ow.villagePrefab = Asset("village", "OverworldSite");
-		ow.dungeonPrefab = Asset("dungeon", "OverworldSite");
-
-		GameObject p = new GameObject("Player");
-		ow.focus = p.transform;
-		OverworldController c = p.AddComponent<OverworldController>();
-		c.overworld = ow;
-		c.inventoryGui = Icons(new GameObject("Inventory").transform).AddComponent<GUI_Inventory>();
-		c.settings = new GameObject("GameSettings").AddComponent<GameSettings>();
-		c.siteGUI = new GameObject("SiteGUI").transform;
-		Scenes.Child(c.siteGUI, "text").AddComponent<GUIText>();
-		c.siteGUI.gameObject.SetActiveRecursively(false);
-		c.overworldGUI = new GameObject("OverworldGUI").transform;
-		c.dayNight = new GameObject("DayNight").AddComponent<DayNightCycle>();
-
-		Minimap map = new GameObject("Minimap").AddComponent<Minimap>();
-		map.gameObject.AddComponent<GUITexture>();
-		map.overworld = ow;
-		map.player = p.transform;
-		map.playerDot = Scenes.Child(map.transform, "dot").AddComponent<GUITexture>();
-	}
-
-	static void BuildIntro()
-	{
-		Director_intro_interbeing d = new GameObject("Director").AddComponent<Director_intro_interbeing>();
-		d.textRoot = new GameObject("Text").transform;
-		foreach (string n in new[] { "intro_1", "intro_2", "intro_post_1" }) {
-			GameObject t = Scenes.Child(d.textRoot, n);
-			t.AddComponent<GUIText>();
-			t.AddComponent<TextTicker>().text = new[] { "Long ago", n };
-			t.active = false;
 		}
 	}
 
