@@ -23,48 +23,35 @@ public class Perlin
 		for (int i = 0; i < 256; i++) perm[256 + i] = perm[i];
 	}
 
+	// Gradient noise in about [-1, 1]; zero at every lattice point.
 	public float Noise(float x, float y)
 	{
-		return Noise(x, y, 0f);
-	}
-
-	// Gradient noise in about [-1, 1]; zero at every lattice point.
-	public float Noise(float x, float y, float z)
-	{
-		int fx = (int)Math.Floor(x), fy = (int)Math.Floor(y), fz = (int)Math.Floor(z);
-		int X = fx & 255, Y = fy & 255, Z = fz & 255;
-		x -= fx; y -= fy; z -= fz;
-		float u = Fade(x), v = Fade(y), w = Fade(z);
-		int a = perm[X] + Y, aa = perm[a] + Z, ab = perm[a + 1] + Z;
-		int b = perm[X + 1] + Y, ba = perm[b] + Z, bb = perm[b + 1] + Z;
-		return Lerp(w,
-			Lerp(v, Lerp(u, Grad(perm[aa], x, y, z), Grad(perm[ba], x - 1, y, z)),
-				Lerp(u, Grad(perm[ab], x, y - 1, z), Grad(perm[bb], x - 1, y - 1, z))),
-			Lerp(v, Lerp(u, Grad(perm[aa + 1], x, y, z - 1), Grad(perm[ba + 1], x - 1, y, z - 1)),
-				Lerp(u, Grad(perm[ab + 1], x, y - 1, z - 1), Grad(perm[bb + 1], x - 1, y - 1, z - 1))));
+		int fx = (int)Math.Floor(x), fy = (int)Math.Floor(y);
+		int X = fx & 255, Y = fy & 255;
+		x -= fx; y -= fy;
+		float u = Fade(x), v = Fade(y);
+		int a = perm[X] + Y, b = perm[X + 1] + Y;
+		return Lerp(v, Lerp(u, Grad(perm[perm[a]], x, y), Grad(perm[perm[b]], x - 1, y)),
+			Lerp(u, Grad(perm[perm[a + 1]], x, y - 1), Grad(perm[perm[b + 1]], x - 1, y - 1)));
 	}
 
 	static float Fade(float t) { return t * t * t * (t * (t * 6 - 15) + 10); }
 
 	static float Lerp(float t, float a, float b) { return a + t * (b - a); }
 
-	// One of 12 cube-edge gradients (4 repeated), dotted with the offset.
-	static float Grad(int hash, float x, float y, float z)
+	// One of 12 cube-edge gradients (4 repeated) in the plane z = 0, dotted with the offset.
+	static float Grad(int hash, float x, float y)
 	{
 		int h = hash & 15;
 		float u = h < 8 ? x : y;
-		float v = h < 4 ? y : (h == 12 || h == 14 ? x : z);
+		float v = h < 4 ? y : (h == 12 || h == 14 ? x : 0);
 		return ((h & 1) == 0 ? u : -u) + ((h & 2) == 0 ? v : -v);
 	}
 }
 
 public class PerlinNoise : Perlin
 {
-	public PerlinNoise(int seed) : this(new Random(seed))
-	{
-	}
-
-	PerlinNoise(Random random) : base(random.Next)
+	public PerlinNoise(int seed) : base(new Random(seed).Next)
 	{
 	}
 }

@@ -1,14 +1,10 @@
-// Stand-in for Playtomic (web analytics service): records and logs each call, sends nothing.
-using System.Collections.Generic;
+// Stand-in for Playtomic (web analytics service): logs each call, sends nothing.
 using UnityEngine;
 
 public static class Playtomic
 {
-	public static List<string> calls = new List<string>();
-
 	static void Record(string call)
 	{
-		calls.Add(call);
 		Debug.Log("Playtomic: " + call);
 	}
 

@@ -13,19 +13,17 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	// yield return: null (or anything else) waits a frame, WaitForSeconds waits game time, a
-	// Coroutine waits for it to end, an IEnumerator runs nested to its end.
+	// yield return: null (or anything else) waits a frame, WaitForSeconds waits game time.
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal static List<Coroutine> all = new List<Coroutine>();
 
 		MonoBehaviour owner;
 		string name;
-		Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		IEnumerator routine;
 		bool done;
 		int frame;
 		double until;
-		Coroutine waitFor;
 
 		Coroutine() { }
 
@@ -37,8 +35,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { owner = owner, name = name };
-			co.stack.Push(routine);
+			Coroutine co = new Coroutine { owner = owner, name = name, routine = routine };
 			all.Add(co);
 			co.Step();
 			return co;
@@ -46,27 +43,14 @@ namespace UnityEngine
 
 		void Step()
 		{
-			while (!done)
-			{
-				IEnumerator top = stack.Peek();
-				bool more;
-				try { more = top.MoveNext(); }
-				catch { done = true; throw; }
-				if (done) return;
-				if (!more)
-				{
-					stack.Pop();
-					done = stack.Count == 0;
-					continue;
-				}
-				object y = top.Current;
-				frame = Time.frameCount;
-				until = 0;
-				waitFor = y as Coroutine;
-				if (y is IEnumerator e) { stack.Push(e); continue; }
-				if (y is WaitForSeconds w) until = Time.T + w.seconds;
-				return;
-			}
+			bool more;
+			try { more = routine.MoveNext(); }
+			catch { done = true; throw; }
+			if (done) return;
+			if (!more) { done = true; return; }
+			frame = Time.frameCount;
+			WaitForSeconds w = routine.Current as WaitForSeconds;
+			until = w != null ? Time.T + w.seconds : 0;
 		}
 
 		// The frame's coroutine step: resumes those whose wait is over, drops those whose object is gone.
@@ -75,7 +59,7 @@ namespace UnityEngine
 			foreach (Coroutine co in all.ToArray())
 			{
 				if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) co.done = true;
-				if (co.done || Time.frameCount <= co.frame || co.waitFor != null && !co.waitFor.done || Time.T < co.until - 1e-5) continue;
+				if (co.done || Time.frameCount <= co.frame || Time.T < co.until - 1e-5) continue;
 				co.Step();
 			}
 			all.RemoveAll(c => c.done);

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
 	public static class GUI
 	{
-		public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text)); }
-
 		// True in the frame mouse button 0 went down inside the rect (GUI coordinates: origin top left).
 		public static bool Button(Rect position, GUIContent content)
 		{
@@ -16,7 +14,6 @@ namespace UnityEngine
 	public class GUIContent
 	{
 		public string text = "";
-		public GUIContent() { }
 		public GUIContent(string text) { this.text = text; }
 	}
 }

@@ -113,8 +113,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component[] GetComponents(Type type) { return Found<Component>(type, new List<GameObject> { this }); }
-		public T[] GetComponents<T>() { return Found<T>(typeof(T), new List<GameObject> { this }); }
 
 		// Self and descendants that are active (inactive ones too only if asked).
 		public Component GetComponentInChildren(Type type)
@@ -146,7 +144,6 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Light light { get { return GetComponent<Light>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		public void SendMessage(string methodName) { Host.Send(this, methodName, null, SendMessageOptions.RequireReceiver, false); }
 		public void SendMessage(string methodName, object value) { Host.Send(this, methodName, value, SendMessageOptions.RequireReceiver, false); }

@@ -10,7 +10,6 @@ namespace UnityEngine
 		public static void Log(object message) { Console.WriteLine("[Log] " + message); }
 		public static void LogWarning(object message) { Console.WriteLine("[Warning] " + message); }
 		public static void LogError(object message) { Console.WriteLine("[Error] " + message); }
-		public static void LogException(Exception exception) { Console.WriteLine("[Exception] " + exception); }
 	}
 
 	// In memory only; Host.Reset clears it with DeleteAll.
@@ -20,15 +19,12 @@ namespace UnityEngine
 
 		static T Get<T>(string key, T defaultValue) { object v; return prefs.TryGetValue(key, out v) && v is T t ? t : defaultValue; }
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-		public static float GetFloat(string key, float defaultValue = 0) { return Get(key, defaultValue); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { prefs[key] = value; }
-		public static void SetFloat(string key, float value) { prefs[key] = value; }
 		public static void SetString(string key, string value) { prefs[key] = value; }
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { prefs.Remove(key); }
 		public static void DeleteAll() { prefs.Clear(); }
-		public static void Save() { }
 	}
 
 	public static class Screen
@@ -44,7 +40,6 @@ namespace UnityEngine
 		public static Color color { get; set; } = Color.white;
 		public static void DrawIcon(Vector3 center, string name) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
 	}
 
 	// No physics solver: contacts are not simulated.
@@ -55,18 +50,14 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		public int value;
 		static readonly string[] names = { "Default", null, null, null, null, null, null, null, "Dudes", "DudesPassThrough" };
 
 		public static int NameToLayer(string layerName) { return layerName == null ? -1 : Array.IndexOf(names, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] ?? "" : ""; }
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
 	}
 
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+	public enum FilterMode { Point = 0, Bilinear = 1 }
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute

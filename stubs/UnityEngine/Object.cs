@@ -65,12 +65,6 @@ namespace UnityEngine
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original is Component oc ? oc.gameObject : original as GameObject;
-			if (src == null)
-			{
-				Object copy = (Object)original.MemberwiseClone();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<Component> pairs = new List<Component>();
 			GameObject root = CloneTree(src, null, map, pairs);

@@ -62,7 +62,7 @@ namespace UnityEngine
 					asset = tex;
 					break;
 				case ".ttf": asset = new Font(); break;
-				case ".ogg": case ".wav": case ".mp3": asset = new AudioClip(); break;
+				case ".ogg": asset = new AudioClip(); break;
 				default: asset = new TextAsset(File.ReadAllText(file)); break;
 			}
 			if (!(asset is GameObject) || asset.name == "") asset.name = name;
@@ -96,12 +96,7 @@ namespace UnityEngine
 			JsonElement v;
 			GameObject go = new GameObject(e.TryGetProperty("name", out v) ? v.GetString() : name);
 			if (parent != null) { go.transform.parentT = parent; parent.children.Add(go.transform); }
-			if (e.TryGetProperty("tag", out v)) go.tag = v.GetString();
-			if (e.TryGetProperty("layer", out v)) go.layer = v.GetInt32();
 			if (e.TryGetProperty("active", out v)) go.activeFlag = v.GetBoolean();
-			if (e.TryGetProperty("position", out v)) go.transform.lp = (Vector3)Value(v, typeof(Vector3), null);
-			if (e.TryGetProperty("rotation", out v)) go.transform.lr = Quaternion.Euler((Vector3)Value(v, typeof(Vector3), null));
-			if (e.TryGetProperty("scale", out v)) go.transform.ls = (Vector3)Value(v, typeof(Vector3), null);
 			if (e.TryGetProperty("components", out v))
 				foreach (JsonElement c in v.EnumerateArray())
 				{
@@ -149,16 +144,7 @@ namespace UnityEngine
 			if (t == typeof(bool)) return v.GetBoolean();
 			if (t.IsEnum) return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString(), true) : Enum.ToObject(t, v.GetInt32());
 			if (t.IsPrimitive) return Convert.ChangeType(v.GetDouble(), t, CultureInfo.InvariantCulture);
-			if (t == typeof(object))
-			{
-				if (v.ValueKind == JsonValueKind.String) return v.GetString();
-				if (v.ValueKind == JsonValueKind.Number) return v.TryGetInt32(out int i) ? (object)i : v.GetSingle();
-				return v.GetBoolean();
-			}
 			if (t == typeof(Vector3)) { float[] a = Floats(v); return new Vector3(a[0], a[1], a.Length > 2 ? a[2] : 0); }
-			if (t == typeof(Vector2)) { float[] a = Floats(v); return new Vector2(a[0], a[1]); }
-			if (t == typeof(Color)) { float[] a = Floats(v); return new Color(a[0], a[1], a[2], a.Length > 3 ? a[3] : 1); }
-			if (t == typeof(Quaternion)) return Quaternion.Euler((Vector3)Value(v, typeof(Vector3), null));
 			if (t == typeof(AnimationCurve))
 			{
 				List<Keyframe> keys = new List<Keyframe>();
@@ -172,12 +158,6 @@ namespace UnityEngine
 				Array arr = Array.CreateInstance(t.GetElementType(), items.Count);
 				for (int i = 0; i < items.Count; i++) arr.SetValue(items[i], i);
 				return arr;
-			}
-			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-			{
-				IList list = (IList)Activator.CreateInstance(t);
-				foreach (JsonElement x in v.EnumerateArray()) list.Add(Value(x, t.GetGenericArguments()[0], root));
-				return list;
 			}
 			if (v.ValueKind == JsonValueKind.String && typeof(Object).IsAssignableFrom(t)) return Reference(v.GetString(), t, root);
 			if (v.ValueKind == JsonValueKind.Object)
