@@ -6,7 +6,8 @@ using UnityEngine;
 
 public static class Program
 {
-	static void Press(string button)
+	// A button or key of the player's, pressed for a frame and let go.
+	public static void Press(string button)
 	{
 		Input.SetButton(button, true);
 		Host.RunFrames(1);
@@ -95,11 +96,11 @@ public static class Program
 		Players();
 	}
 
-	static void Key()
+	public static void Key(KeyCode key)
 	{
-		Input.SetKey(KeyCode.Space, true);
+		Input.SetKey(key, true);
 		Host.RunFrames(1);
-		Input.SetKey(KeyCode.Space, false);
+		Input.SetKey(key, false);
 		Host.RunFrames(1);
 	}
 
@@ -107,9 +108,9 @@ public static class Program
 	static void Stage(string name)
 	{
 		Transform stage = GameObject.Find("Text").transform.Find(name);
-		Key();
+		Key(KeyCode.Space);
 		Console.WriteLine("Intro: " + stage.guiText.text.TrimEnd().Replace("\n", " / "));
-		Key();
+		Key(KeyCode.Space);
 	}
 
 	static OverworldController Character()

@@ -17,9 +17,9 @@ public class ArcadeTests
 	{
 		Director_title_arcade title = Build();
 		Assert.False(title.pedestalRoot.Find("Player1").gameObject.active);
-		Play.Press("Start_1");
-		Play.Press("Attack_2");
-		Play.Press("Block_4");
+		Program.Press("Start_1");
+		Program.Press("Attack_2");
+		Program.Press("Block_4");
 		GameSettings settings = GameSettings.GetSingleton();
 		Assert.Equal(new bool[] { true, true, false, true }, settings.activePlayers);
 		Assert.True(title.pedestalRoot.Find("Player4").gameObject.active);
@@ -33,7 +33,7 @@ public class ArcadeTests
 		Assert.True(settings != null && settings.activePlayers[3]);
 
 		Build();
-		Play.Press("Coin");
+		Program.Press("Coin");
 		Assert.Equal("6_asgard", Application.loadedLevelName);
 	}
 }

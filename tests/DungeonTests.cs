@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Urverden.Data;
 using Xunit;
@@ -47,31 +46,9 @@ public class DungeonTests
 		return Director.GetSingleton();
 	}
 
-	static void InTempDir(Action test)
-	{
-		string saved = Environment.CurrentDirectory;
-		string dir = Path.Combine(Path.GetTempPath(), "dungeon_" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		Environment.CurrentDirectory = dir;
-		try {
-			test();
-		} finally {
-			Environment.CurrentDirectory = saved;
-			Directory.Delete(dir, true);
-		}
-	}
-
 	static void Shoot(GameObject target, GameObject owner, int team)
 	{
 		target.SendMessage("OnShot", new DamageEvent { damage = 100, knockback = 1, team = team, owner = owner });
-	}
-
-	static void Key(KeyCode key)
-	{
-		Input.SetKey(key, true);
-		Host.RunFrames(1);
-		Input.SetKey(key, false);
-		Host.RunFrames(1);
 	}
 
 	// A skeleton as a scene holds one: team 2, a longsword to equip on start, a body to recolour.
@@ -98,8 +75,7 @@ public class DungeonTests
 	[Fact]
 	public void StoredDungeonPlaysItsFloorsInOrderThenGeneratesTheNext()
 	{
-		Play.Reset();
-		InTempDir(() => {
+		Play.InTemp(() => {
 			DungeonData stored = new DungeonData { name = "Dusty Shrine of Bones", lastFloor = 2,
 				floors = new List<FloorData> { Floor("chunk_turn"), Floor("chunk_side", "chunk_side") } };
 			new SiteData { name = "Shrine", siteType = "dungeon", dungeon = stored }.SaveToFile("world_1/site_1.json");
@@ -187,7 +163,7 @@ public class DungeonTests
 		Assert.Equal("HELP!", corpse.GetComponentInChildren<TextMesh>().text);
 		Assert.Equal("Waiting to be revived", Text("respawn_P2"));
 
-		Play.Press("Start_2"); // no joining while the corpse lies
+		Program.Press("Start_2"); // no joining while the corpse lies
 		Assert.True(director.playerDudes[1] == null);
 
 		p1.SendMessage("OnTriggerEnter", corpse.collider);
@@ -207,7 +183,7 @@ public class DungeonTests
 		Assert.True(corpse == null);
 		Assert.Equal("longsword", revived.GetComponent<SwordzDude>().mainWeapon.weaponName);
 
-		Play.Press("Start_3");
+		Program.Press("Start_3");
 		Assert.True(director.playerDudes[2] != null);
 
 		// The newcomer starts at 10 health; OnReviveAll heals everyone.
@@ -258,17 +234,17 @@ public class DungeonTests
 	{
 		Play.Reset();
 		Director director = StartDungeon(null, true);
-		Key(KeyCode.Escape);
+		Program.Key(KeyCode.Escape);
 		Assert.Equal(0, Time.timeScale);
 		Assert.NotNull(GameObject.Find("PausedText"));
-		Key(KeyCode.Escape);
+		Program.Key(KeyCode.Escape);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Null(GameObject.Find("PausedText"));
 
-		Play.Press("Start_1");
+		Program.Press("Start_1");
 		Assert.Equal(0, Time.timeScale);
 		director.AddTokens(7);
-		Key(KeyCode.F2);
+		Program.Key(KeyCode.F2);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.Equal(7, PlayerPrefs.GetInt("totalGold"));

@@ -193,7 +193,7 @@ public class LooksTests
 		Host.RunFrames(1);
 
 		player.SendMessage("OnTriggerEnter", go.AddComponent<SphereCollider>());
-		Play.Press("Attack_0");
+		Program.Press("Attack_0");
 		Assert.True(book.bookCamera.gameObject.active);
 		string[] lines = book.leftPage.text.Split('\n');
 		Assert.Equal(10, lines.Length);
@@ -211,7 +211,7 @@ public class LooksTests
 		Assert.Equal("", book.rightPage.text);
 		Turn(-1);
 		Assert.StartsWith("w181 ", book.leftPage.text);
-		Play.Press("Block_0");
+		Program.Press("Block_0");
 		Play.Seconds(0.55f);
 		Assert.False(book.leftPage.gameObject.active);
 		Assert.False(book.bookCamera.gameObject.active);

@@ -10,23 +10,6 @@ public class OverworldTests
 {
 	const string Intro = Scenes.Intro, World = Scenes.World, Dungeon = Scenes.SiteDungeon;
 
-	// Saves land in a temp folder: "../Save" beside "run", "./world_<seed>" inside it.
-	static void InTemp(Action test)
-	{
-		string old = Environment.CurrentDirectory;
-		string tmp = Path.Combine(Path.GetTempPath(), "overworld_" + Guid.NewGuid());
-		Directory.CreateDirectory(Path.Combine(tmp, "run"));
-		try {
-			Environment.CurrentDirectory = Path.Combine(tmp, "run");
-			Host.Reset();
-			Scenes.Register();
-			test();
-		} finally {
-			Environment.CurrentDirectory = old;
-			Directory.Delete(tmp, true);
-		}
-	}
-
 	// The overworld scene with this character saved and named in PlayerPrefs, set up.
 	static OverworldController Enter(CharacterData character)
 	{
@@ -52,7 +35,7 @@ public class OverworldTests
 	[Fact]
 	public void ANewWorldIsSavedAndLoadedWithItsSitesAroundTheFocus()
 	{
-		InTemp(() => {
+		Play.InTemp(() => {
 			ContinentGenerator gen = NewWorld(5);
 			float[,] h = gen.grid;
 			Assert.All(h.Cast<float>(), v => Assert.InRange(v, 0f, 1f));
@@ -97,7 +80,7 @@ public class OverworldTests
 	[Fact]
 	public void ASavedCharacterIsPlacedAndAttackEntersADungeonSite()
 	{
-		InTemp(() => {
+		Play.InTemp(() => {
 			SiteData site = NewWorld(5).sites.First(s => s.siteType == "dungeon");
 			DateTime time = new DateTime(700, 6, 1);
 			OverworldController player = Enter(new CharacterData { name = "C", worldPosition = site.position, equipped = new[] { "longsword", null, null }, time = time.Ticks });
@@ -109,13 +92,13 @@ public class OverworldTests
 			Host.RunFrames(5);
 			Input.SetAxis("Horizontal_1", 0);
 			Assert.True(player.dayNight.gameTime > time);
-			Play.Press("Dodge_1");
+			Program.Press("Dodge_1");
 			Assert.False(player.overworldGUI.gameObject.active);
 
 			GameObject siteObject = player.overworld.sites.First(o => o.name == site.name);
 			player.SendMessage("OnTriggerEnter", siteObject.collider);
 			Assert.Equal("Enter " + site.name, player.siteGUI.GetComponentInChildren<GUIText>().text);
-			Play.Press("Attack_1");
+			Program.Press("Attack_1");
 			Assert.Equal(Dungeon, Application.loadedLevelName);
 			Assert.Equal(site.name, BaseData.LoadFromFile<SiteData>(player.settings.dungeonFile).name);
 			CharacterData saved = BaseData.LoadFromFile<CharacterData>("char.json");
@@ -127,7 +110,7 @@ public class OverworldTests
 	[Fact]
 	public void AMissingCharacterFileMakesANewCharacterAtASite()
 	{
-		InTemp(() => {
+		Play.InTemp(() => {
 			NewWorld(5);
 			File.Delete("char.json");
 			OverworldController player = Enter(null);
@@ -139,16 +122,16 @@ public class OverworldTests
 	[Fact]
 	public void TheIntroTicksItsStagesThenTheCharactersButtonStartsTheOverworld()
 	{
-		InTemp(() => {
+		Play.InTemp(() => {
 			Host.StartScene(Intro);
 			Transform root = GameObject.Find("Text").transform;
 			GUIText first = root.Find("intro_1").guiText;
 			Play.Seconds(8.2f);
 			Assert.StartsWith(first.text, "Long ago\nintro_1\n");
 			Assert.NotEqual("Long ago\nintro_1\n", first.text);
-			Key();
+			Program.Key(KeyCode.Space);
 			Assert.Equal("Long ago\nintro_1\n", first.text);
-			Key();
+			Program.Key(KeyCode.Space);
 			Assert.True(first == null);
 			Assert.True(root.Find("intro_2").gameObject.active);
 
@@ -164,14 +147,6 @@ public class OverworldTests
 			Assert.Equal("../Save/character_" + player.data.name + ".json", PlayerPrefs.GetString("characterFile"));
 			Assert.Equal(new[] { 50, 50 }, player.data.worldPosition);
 		});
-	}
-
-	static void Key()
-	{
-		Input.SetKey(KeyCode.Space, true);
-		Host.RunFrames(1);
-		Input.SetKey(KeyCode.Space, false);
-		Host.RunFrames(1);
 	}
 
 	[Fact]

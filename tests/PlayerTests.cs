@@ -39,7 +39,7 @@ public class PlayerTests
 	static void Grab(GameObject player, GameObject thing)
 	{
 		player.SendMessage("OnTriggerEnter", thing.collider);
-		Play.Press("Attack_0");
+		Program.Press("Attack_0");
 	}
 
 	static GameObject Enemy(Vector3 at, int health)
@@ -206,7 +206,7 @@ public class PlayerTests
 	{
 		Damageable health = enemy.GetComponent<Damageable>();
 		int before = health.Health;
-		Play.Press("Attack_0");
+		Program.Press("Attack_0");
 		(Object.FindObjectOfType(typeof(Bullet)) as Bullet).SendMessage("OnTriggerEnter", enemy.collider);
 		Play.Seconds(0.3f);
 		return before - health.Health;
@@ -241,8 +241,8 @@ public class PlayerTests
 		System.IO.StringWriter log = new System.IO.StringWriter();
 		System.IO.TextWriter console = System.Console.Out;
 		System.Console.SetOut(log);
-		Play.Press("Dodge_0");
-		Play.Press("Attack_0");
+		Program.Press("Dodge_0");
+		Program.Press("Attack_0");
 		Assert.Null(Object.FindObjectOfType(typeof(Bullet)));
 		Play.Seconds(0.3f);
 		System.Console.SetOut(console);

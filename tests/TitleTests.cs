@@ -71,7 +71,7 @@ public class TitleTests
 	{
 		Director_title title = StartTitle(0);
 		title.SetGameType("coop");
-		Play.Press("Start_2");
+		Program.Press("Start_2");
 		Assert.True(GameSettings.GetSingleton().activePlayers[1]);
 		Assert.True(GameObject.Find("Pedestals/Player2") != null);
 		Assert.Contains(title.joinSound, title.audio.playedOneShots);
@@ -103,7 +103,7 @@ public class TitleTests
 		Assert.False(GameObject.Find("credits") != null);
 		Assert.True(GameObject.Find("pressStart") != null);
 		Play.Seconds(10);
-		Play.Press("Attack_1");
+		Program.Press("Attack_1");
 		Play.Seconds(20);
 		Assert.False(GameObject.Find("credits") != null);
 
@@ -142,7 +142,7 @@ public class TitleTests
 		Input.SetAxis("Vertical_1", 0);
 		Assert.Equal(menus.Find("MainMenu/button_1").position, selector.position);
 
-		Play.Press("Attack_0");
+		Program.Press("Attack_0");
 		Host.RunFrames(2);
 		Assert.Equal("Depth 3", menus.Find("DepthMenu/button_3/text").guiText.text);
 		Assert.True(menus.Find("DepthMenu/button_4") == null);
