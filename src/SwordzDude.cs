@@ -165,6 +165,7 @@ public class SwordzDude : MonoBehaviour {
 		}
 		status.attacking = true;
 		GameObject swing = (GameObject) Instantiate(mainWeapon.swingPrefabs[nextSwing], transform.position, transform.rotation);
+		Destroy(swing, swingTime);
 		Bullet bullet = swing.GetComponent(typeof(Bullet)) as Bullet;
 		bullet.data = new DamageEvent();
 		bullet.data.damage = mainWeapon.swingDamage[nextSwing];
@@ -173,7 +174,6 @@ public class SwordzDude : MonoBehaviour {
 		nextSwing++;
 		
 		yield return new WaitForSeconds(swingTime);
-		Destroy(swing);
 		status.attacking = false;
 		lastSwingEnd = Time.time;
 		if (!status.dodging) {

@@ -248,6 +248,11 @@ public class PlayerTests
 		System.Console.SetOut(console);
 		Assert.NotNull(Object.FindObjectOfType(typeof(Bullet)));
 		Assert.DoesNotContain("[Error]", log.ToString());
+
+		// A dude destroyed during its swing leaves no swing behind once the swing time has passed.
+		Object.Destroy(player);
+		Play.Seconds(0.3f);
+		Assert.Null(Object.FindObjectOfType(typeof(Bullet)));
 	}
 
 	[Fact]
