@@ -54,6 +54,9 @@ public class BodyCustomizer : MonoBehaviour {
 
             GameObject hair = Resources.Load("Meshes/hair_ponytail") as GameObject;
             hairMesh = hair.GetComponent<MeshFilter>().sharedMesh;
+
+            animated.Find("torso").GetComponent<MeshFilter>().sharedMesh = torsoMesh;
+            animated.Find("torso/head/hair").GetComponent<MeshFilter>().sharedMesh = hairMesh;
         }
     }
 }

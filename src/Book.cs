@@ -28,8 +28,8 @@ public class Book : MonoBehaviour {
         // 45 characters times 10 lines gives 450 characters per page.
         charsPerPage = charsPerLine * linesPerPage;
         fullText = bookText.text;
-        // Integer division runs before CeilToInt, so 1000 characters gives 2.
-        totalPages = Mathf.CeilToInt(fullText.Length / charsPerPage);
+        // A part page counts as a page, so 1000 characters gives 3.
+        totalPages = Mathf.CeilToInt((float)fullText.Length / charsPerPage);
     }
     
     private void OnGrabbed(){
@@ -45,7 +45,7 @@ public class Book : MonoBehaviour {
         if (opened) {
             if (Input.GetButtonDown("Horizontal_0")) {
                 float dir = Input.GetAxis("Horizontal_0");
-                if (dir > 0 && currentPage < totalPages) {
+                if (dir > 0 && currentPage + 2 < totalPages) {
                     // Pages move in pairs: the left shows currentPage and the right shows
                     // currentPage + 1.
                     currentPage += 2;

@@ -109,6 +109,7 @@ public class ContinentGenerator : MonoBehaviour
 	public void LoadWorld(string fileName)
 	{
 		data = BaseData.LoadFromFile<ContinentData>(fileName);
+		sites = data.siteFiles.Select(f => BaseData.LoadFromFile<SiteData>(f)).ToList();
 		texture = BaseData.LoadTextureFromFile(data.heightMapFile);
 		tempTex = BaseData.LoadTextureFromFile(data.temperatureMapFile);
 		moistTex = BaseData.LoadTextureFromFile(data.moistureMapFile);
@@ -129,7 +130,8 @@ public class ContinentGenerator : MonoBehaviour
 	
 	public void SaveToFile(string filename)
 	{
-		data = new ContinentData();
+		// The world's time is kept from the data that Start made or loaded.
+		data = data ?? new ContinentData();
 		// All saved paths are keyed on the current Random.seed, so saving twice under the same
 		// seed overwrites the earlier files.
 		data.seed = UnityEngine.Random.seed;
@@ -683,9 +685,9 @@ public class ContinentGenerator : MonoBehaviour
 					break;
 				}
 				loop++;
-				// The int Range excludes its upper bound, so the last valid spot is never chosen.
+				// The int Range excludes its upper bound, so any valid spot can be chosen.
 				// An empty list makes this throw.
-				spot = validSpots[UnityEngine.Random.Range(0,validSpots.Count-1)];
+				spot = validSpots[UnityEngine.Random.Range(0,validSpots.Count)];
 				
 				//already used this spot..ignore
 				if(citySpots.Contains(spot))

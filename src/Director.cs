@@ -600,14 +600,14 @@ public class Director : MonoBehaviour {
 	public void OnLevelComplete() {
 		// Save progress! But don't apply the tokens. That doesn't happen unless you get a victory!
 		PlayerPrefs.SetInt("kills", PlayerPrefs.GetInt("kills", 0) + levelKills);
-		this.kills = this.totalKills;
-		levelKills = 0;
 		
 		if (!Application.isEditor && !arcade) {		
 			Playtomic.Log.LevelAverageMetric("Time",this.dungeonLevel,(double)Time.timeSinceLevelLoad);
 			Playtomic.Log.LevelAverageMetric("Kills",this.dungeonLevel,(double)levelKills);
 			Playtomic.Log.LevelAverageMetric("TotalKills",this.dungeonLevel,(double)totalKills);
 		}
+		this.kills = this.totalKills;
+		levelKills = 0;
 		
 		// Ressurect all dudes for your hero's welcome.
 		gameObject.BroadcastMessage("OnReviveAll");

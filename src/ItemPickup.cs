@@ -23,14 +23,14 @@ public class ItemPickup : MonoBehaviour
 			item = newItem.GetComponent<Item>();
 		}
 		
-		// In arcade mode every item is free. This and the lines below read item without a null
-		// check.
-		if (Director.GetSingleton().arcade)
+		// In arcade mode every item is free.
+		if (Director.GetSingleton().arcade && item != null)
 		{
 			item.cost = 0;
 		}
 		
-		OnSetItem(item);
+		if (item != null)
+			OnSetItem(item);
 		
 		Localization.SetFont(label.gameObject);
 		
@@ -43,7 +43,7 @@ public class ItemPickup : MonoBehaviour
 			this.label.text = Localization.Get(item.displayName);
 		}
 		
-		if (item.cost > 0)
+		if (item != null && item.cost > 0)
 		{
 			// The "gold" string is a format pattern; the cost goes into {0} on its own new line.
 			this.label.text += string.Format(Localization.Get("gold"), "\n"+item.cost);
@@ -71,7 +71,7 @@ public class ItemPickup : MonoBehaviour
 		
 		SwordzDude guy = dude.GetComponent(typeof(SwordzDude)) as SwordzDude;
 		
-		if (guy == null)
+		if (guy == null || item == null)
 		{
 			return;
 		}

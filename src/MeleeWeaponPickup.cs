@@ -19,7 +19,8 @@ public class MeleeWeaponPickup : MonoBehaviour
 			meleeWeapon = newWeapon.GetComponent(typeof(MeleeWeapon)) as MeleeWeapon;
 		}
 		
-		OnSetWeapon(meleeWeapon);
+		if (meleeWeapon != null)
+			OnSetWeapon(meleeWeapon);
 		
 		Localization.SetFont(label.gameObject);
 		if (meleeWeapon == null)
@@ -49,7 +50,7 @@ public class MeleeWeaponPickup : MonoBehaviour
 		
 		SwordzDude guy = dude.GetComponent(typeof(SwordzDude)) as SwordzDude;
 		
-		if (guy == null)
+		if (guy == null || meleeWeapon == null)
 		{
 			return;
 		}

@@ -100,7 +100,7 @@ public class Overworld : MonoBehaviour
 		
 		// The focus is converted to scenery space and floored, so chunks are redrawn only when it
 		// crosses a whole cell.
-		Vector3 spot = scenery.TransformPoint(focus.position);
+		Vector3 spot = scenery.InverseTransformPoint(focus.position);
 		spot.x = Mathf.Floor(spot.x);
 		spot.y = 0;
 		spot.z = Mathf.Floor(spot.z);

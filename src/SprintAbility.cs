@@ -30,7 +30,7 @@ public class SprintAbility : DudeAbility {
 		// Start may not have run yet.
 		if(dude == null){ return; }
     	dude.moveSpeed = originalSpeed;
-		if(swordzDude.animated != null) {
+		if(swordzDude != null && swordzDude.animated != null) {
     		swordzDude.animated.animation["bjorn_walk"].speed = 1;
 			swordzDude.status.running = false;
 		}

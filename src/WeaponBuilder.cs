@@ -131,7 +131,7 @@ public class WeaponBuilder : MonoBehaviour {
 							max_z = vert.z;
 						}
 
-						else if( vert.z < min_z ) {
+						if( vert.z < min_z ) {
 							Debug.Log ("found least: " + vert.z);
 							min_z = vert.z;
 						}

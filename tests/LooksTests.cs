@@ -50,13 +50,15 @@ public class LooksTests
 	{
 		Play.Reset();
 		Mesh grip = Strip(-0.2f, 0.2f, Color.blue), guard = Strip(-0.075f, 0.075f, Color.green), edge = Strip(-0.5f, 0.5f, Color.red);
-		WeaponBuilder fromMeshes = Builder<WeaponBuilder>("meshes"), fromParts = Builder<WeaponBuilder>("parts");
-		foreach (WeaponBuilder b in new[] { fromMeshes, fromParts }) {
+		WeaponBuilder fromMeshes = Builder<WeaponBuilder>("meshes"), fromParts = Builder<WeaponBuilder>("parts"), rising = Builder<WeaponBuilder>("rising");
+		foreach (WeaponBuilder b in new[] { fromMeshes, fromParts, rising }) {
 			b.handleMeshes = new[] { grip };
 			b.hiltMeshes = new[] { guard };
 			b.bladeMeshes = new[] { edge };
 			b.gripMeshes = b.crossguardMeshes = b.warheadMeshes = new GameObject[0];
 		}
+		// A hilt whose centre line rises from -0.05 to 0.1 spans 0.15, as the guard does.
+		rising.hiltMeshes = new[] { new Mesh { vertices = new[] { new Vector3(0, 0, -0.05f), new Vector3(0, 1, 0), new Vector3(0, 0, 0.1f) }, colors = guard.colors } };
 		fromParts.gripMeshes = new[] { Part(Strip(-0.4f, 0, Color.blue)) };
 		fromParts.crossguardMeshes = new[] { Part(Strip(0, 0.15f, Color.green)) };
 		fromParts.warheadMeshes = new[] { Part(Strip(0, 1, Color.red)) };
@@ -76,9 +78,11 @@ public class LooksTests
 			Assert.Equal(0.75f, b.GetComponentInChildren<TronTrail>().height, 4);
 		}
 		// From meshes: handle, hilt and blade end to end from -0.75 (centres at -0.55, -0.275, 0.3).
-		MeshFilter[] meshes = fromMeshes.GetComponentsInChildren<MeshFilter>();
-		for (int i = 0; i < 3; i++) {
-			Assert.Equal(new[] { -0.55f, -0.275f, 0.3f }[i], meshes[i].transform.localPosition.z, 4);
+		foreach (WeaponBuilder b in new[] { fromMeshes, rising }) {
+			MeshFilter[] meshes = b.GetComponentsInChildren<MeshFilter>();
+			for (int i = 0; i < 3; i++) {
+				Assert.Equal(new[] { -0.55f, -0.275f, 0.3f }[i], meshes[i].transform.localPosition.z, 4);
+			}
 		}
 		Assert.Equal(-0.25f, objects.GetComponentsInChildren<MeshFilter>()[2].transform.localPosition.z, 4);
 	}
@@ -157,7 +161,10 @@ public class LooksTests
 
 		foreach (Transform body in new[] { colorizer.animated, custom.animated, tinted }) {
 			foreach (MeshFilter mf in body.GetComponentsInChildren<MeshFilter>()) {
-				Assert.Equal(looks, mf.sharedMesh.colors);
+				// The customized body wears the character's torso (main, skin, foot) and ponytail.
+				Color[] expected = body != custom.animated ? looks : mf.name == "torso" ? new[] { looks[0], looks[2], looks[3] }
+					: mf.name == "hair" ? new[] { looks[1], looks[1], looks[1] } : looks;
+				Assert.Equal(expected, mf.sharedMesh.colors);
 				Assert.Same(body == tinted ? null : skinMat, mf.renderer.sharedMaterial);
 			}
 		}
@@ -173,11 +180,9 @@ public class LooksTests
 		Host.RunFrames(1);
 	}
 
-	[Fact]
-	public void BookOpensTurnsPagesInPairsAndCloses()
+	// A book of the given number of words "w001 ", "w002 ", ...: 90 words (450 characters) a page.
+	static Book MakeBook(GameObject player, int words)
 	{
-		Play.Reset();
-		GameObject player = Scenes.BuildPlayer(null, 0);
 		GameObject go = new GameObject("book");
 		go.AddComponent<Animation>()["book_open"].length = 0.5f;
 		go.AddComponent<AudioSource>();
@@ -187,13 +192,21 @@ public class LooksTests
 		book.rightPage = Scenes.Child(go.transform, "right").AddComponent<TextMesh>();
 		book.bookCamera = Scenes.Child(null, "bookCam").AddComponent<Camera>();
 		book.bookCamera.gameObject.active = false;
-		// 400 words "w001 ".."w400 ": 90 words (450 characters) a page.
-		book.bookText = new TextAsset(string.Concat(Enumerable.Range(1, 400).Select(i => "w" + i.ToString("000") + " ")));
+		book.bookText = new TextAsset(string.Concat(Enumerable.Range(1, words).Select(i => "w" + i.ToString("000") + " ")));
 		book.owner = player.GetComponent<Dude>();
 		Host.RunFrames(1);
 
 		player.SendMessage("OnTriggerEnter", go.AddComponent<SphereCollider>());
 		Program.Press("Attack_0");
+		return book;
+	}
+
+	[Fact]
+	public void BookOpensTurnsPagesInPairsAndCloses()
+	{
+		Play.Reset();
+		GameObject player = Scenes.BuildPlayer(null, 0);
+		Book book = MakeBook(player, 400);
 		Assert.True(book.bookCamera.gameObject.active);
 		string[] lines = book.leftPage.text.Split('\n');
 		Assert.Equal(10, lines.Length);
@@ -216,6 +229,13 @@ public class LooksTests
 		Assert.False(book.leftPage.gameObject.active);
 		Assert.False(book.bookCamera.gameObject.active);
 		Assert.False(player.GetComponent<SwordzDude>().isDisabled);
+
+		// Just under two pages: both are on the first spread, and right stays there.
+		Book shorter = MakeBook(player, 175);
+		Play.Seconds(0.5f);
+		Turn(1);
+		Assert.StartsWith("w001 ", shorter.leftPage.text);
+		Assert.StartsWith("w091 ", shorter.rightPage.text);
 	}
 
 	[Fact]

@@ -37,6 +37,7 @@ public class OverworldTests
 	{
 		Play.InTemp(() => {
 			ContinentGenerator gen = NewWorld(5);
+			Assert.Equal(new DateTime(700, 5, 1, 10, 0, 0).Ticks, BaseData.LoadFromFile<ContinentData>("world.json").time);
 			float[,] h = gen.grid;
 			Assert.All(h.Cast<float>(), v => Assert.InRange(v, 0f, 1f));
 			for (int i = 0; i < gen.width; i++) {
@@ -61,17 +62,23 @@ public class OverworldTests
 			Assert.Equal(gen.sites.Select(s => s.name), ow.sites.Select(o => o.name));
 			Assert.Equal(gen.sites.Select(s => s.position), ow.sites.Select(o => BaseData.StoreFakeVector2(o.transform.localPosition)));
 			Assert.Equal(gen.sites.Select(s => s.name), ow.sites.Select(o => o.GetComponentInChildren<TextMesh>().text));
+			loaded.SaveToFile("again.json");
+			Assert.Equal(gen.sites.Count, BaseData.LoadFromFile<ContinentData>("again.json").siteFiles.Count);
 
-			// Land chunks, in their biome's material, around the focus.
+			// Land chunks, in their biome's material, around the focus's cell in the scenery.
 			var chunks = ow.scenery.Cast<Transform>().Where(t => t.name == "chunk(Clone)").ToList();
-			var land = from x in Enumerable.Range(site.position[0] - 16, 32) from z in Enumerable.Range(site.position[1] - 16, 32)
-				where x >= 0 && z >= 0 && x < 64 && z < 64 && loaded.grid[x, z] > 0.05f select x * 64 + z;
-			Assert.Equal(land.OrderBy(i => i), chunks.Select(t => (int)t.localPosition.x * 64 + (int)t.localPosition.z).OrderBy(i => i));
+			Func<int, int[]> land = dx => (from x in Enumerable.Range(site.position[0] + dx - 16, 32) from z in Enumerable.Range(site.position[1] - 16, 32)
+				where x >= 0 && z >= 0 && x < 64 && z < 64 && loaded.grid[x, z] > 0.05f select x * 64 + z).ToArray();
+			Assert.Equal(land(0).OrderBy(i => i), chunks.Select(t => (int)t.localPosition.x * 64 + (int)t.localPosition.z).OrderBy(i => i));
 			foreach (Transform t in chunks) {
 				int x = (int)t.localPosition.x, z = (int)t.localPosition.z;
 				string biome = Overworld.GetBiome(loaded.grid[x, z], loaded.temperatureGrid[x, z], loaded.moistureGrid[x, z]);
 				Assert.Equal("block_" + biome, t.renderer.sharedMaterial.name);
 			}
+			int shift = site.position[0] < 32 ? 20 : -20;
+			ow.scenery.position = new Vector3(-shift, 0, 0);
+			Play.Seconds(1);
+			Assert.Subset(ow.scenery.Cast<Transform>().Where(t => t.name == "chunk(Clone)").Select(t => (int)t.localPosition.x * 64 + (int)t.localPosition.z).ToHashSet(), land(shift).ToHashSet());
 			Assert.Equal(loaded.terrainTex, ow.GetComponent<Renderer>().material.mainTexture);
 			Assert.Equal(ow.mapTexture, GameObject.Find("Minimap").guiTexture.texture);
 		});

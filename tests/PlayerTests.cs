@@ -114,6 +114,17 @@ public class PlayerTests
 		Assert.Equal("potion", gui.transform.Find("inventory/slot_1/item").guiTexture.texture.name);
 		Assert.Null(gui.transform.Find("inventory/slot_2/item").guiTexture.texture);
 
+		// Pickups with nothing on them show their plain labels, and a grab takes nothing.
+		GameObject empty = Thing("empty", player.transform.position), bare = Thing("bare", player.transform.position);
+		empty.AddComponent<ItemPickup>();
+		bare.AddComponent<MeleeWeaponPickup>();
+		Host.RunFrames(1);
+		Assert.Equal("Item Pickup", empty.GetComponentInChildren<TextMesh>().text);
+		Assert.Equal("Weapon Pickup", bare.GetComponentInChildren<TextMesh>().text);
+		Grab(player, empty);
+		Grab(player, bare);
+		Assert.True(empty != null && bare != null);
+
 		// A greatsword swaps for the longsword, which drops at the pickup; the combo keeps 2 swings.
 		SwordzDude swordz = player.GetComponent<SwordzDude>();
 		MeleeWeapon old = swordz.mainWeapon;
@@ -183,6 +194,10 @@ public class PlayerTests
 		Host.RunFrames(1);
 		Assert.False(swordz.status.running);
 		Assert.Equal(4, dude.moveSpeed);
+		// A dude without a swordsman's parts has its sprint switched off all the same.
+		SprintAbility plain = new GameObject("plain").AddComponent<Dude>().gameObject.AddComponent<SprintAbility>();
+		Host.RunFrames(1);
+		plain.enabled = false;
 
 		// Hurt by an enemy (-10), then a kill: its damage, the kill and the extra wrath fill the meter.
 		Hit(a, 2, 10, player);
