@@ -378,25 +378,25 @@ public class ContinentGenerator : MonoBehaviour
 				//left side
 				if(x <= bsize)
 				{
-					map[x,y] *= ((float)x/bsize);
+					map[x,y] *= (x/bsize);
 				}
 
 				//right side
 				if(x >= rsize)
 				{
-					map[x,y] *= ((float)(sizex-x)/bsize);
+					map[x,y] *= ((sizex-x)/bsize);
 				}
 
 				//top
 				if(y <= bwidth)
 				{
-					map[x,y] *= ((float)y/bwidth);
+					map[x,y] *= (y/bwidth);
 				}
 
 				//bottom
 				if(y >= lwidth)
 				{
-					map[x,y] *= ((float)(sizey-y)/bwidth);
+					map[x,y] *= ((sizey-y)/bwidth);
 				}
 			}
 		}
@@ -410,8 +410,8 @@ public class ContinentGenerator : MonoBehaviour
 		for (int y = 0; y < sizey; y++) {
 			for (int x = 0; x < sizex; x++) {
 			
-				float dx = (float)x / (float)sizex;
-				float dy = (float)y / (float)sizey;
+				float dx = (float)x / sizex;
+				float dy = (float)y / sizey;
 
 				// Hybrid multifractal noise plus 0.6 gives mostly positive values; multiplying by
 				// it roughens the distance field.
@@ -484,7 +484,7 @@ public class ContinentGenerator : MonoBehaviour
 		var fbm = generateFBM (sizex, sizey,temperatureScale,variationScale);
 
 		for (int y = sizey-1; y >= 0; y--) {
-			float temp = 1.0f-((float)y / (float)sizey);
+			float temp = 1.0f-((float)y / sizey);
 			temp = Mathf.Min(temp, maxTemp);
 
 			for (int x = 0; x < sizex; x++) {
@@ -516,8 +516,8 @@ public class ContinentGenerator : MonoBehaviour
 		for (int y = 0; y < sizey; y++) {
 			for (int x = 0; x < sizex; x++) {
 				
-				float dx = (float)x / (float)sizex;
-				float dy = (float)y / (float)sizey;
+				float dx = (float)x / sizex;
+				float dy = (float)y / sizey;
 				
 				// The 0.5 offset moves the noise mostly into positive values; callers normalize
 				// afterwards.

@@ -602,9 +602,9 @@ public class Director : MonoBehaviour {
 		PlayerPrefs.SetInt("kills", PlayerPrefs.GetInt("kills", 0) + levelKills);
 		
 		if (!Application.isEditor && !arcade) {		
-			Playtomic.Log.LevelAverageMetric("Time",this.dungeonLevel,(double)Time.timeSinceLevelLoad);
-			Playtomic.Log.LevelAverageMetric("Kills",this.dungeonLevel,(double)levelKills);
-			Playtomic.Log.LevelAverageMetric("TotalKills",this.dungeonLevel,(double)totalKills);
+			Playtomic.Log.LevelAverageMetric("Time",this.dungeonLevel,Time.timeSinceLevelLoad);
+			Playtomic.Log.LevelAverageMetric("Kills",this.dungeonLevel,levelKills);
+			Playtomic.Log.LevelAverageMetric("TotalKills",this.dungeonLevel,totalKills);
 		}
 		this.kills = this.totalKills;
 		levelKills = 0;

@@ -228,7 +228,7 @@ public class DodgeAbility : DudeAbility
 				StartCoroutine(OnStopDodge());
 				
 			} else {
-				bullet.SendMessage("OnShot", (object) e, SendMessageOptions.DontRequireReceiver);
+				bullet.SendMessage("OnShot", e, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}

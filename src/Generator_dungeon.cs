@@ -270,7 +270,7 @@ public class Generator_dungeon: MonoBehaviour
 				// whole multiple of roomSize along an axis.
 				if (!wheres.Contains(spot))
 				{
-					Object em = Object.Instantiate(emptyChunkPrefab, spot, Quaternion.identity) as Object;
+					Object em = Object.Instantiate(emptyChunkPrefab, spot, Quaternion.identity);
 					wheres.Add(spot);
 				}
 			}
@@ -280,7 +280,7 @@ public class Generator_dungeon: MonoBehaviour
 		// Chunks whose name contains "empty" get a second empty chunk spawned at the same spot.
 		foreach (Vector3 place in junctionPlaces)
 		{
-			Object em = Object.Instantiate(emptyChunkPrefab, place, Quaternion.identity) as Object;
+			Object em = Object.Instantiate(emptyChunkPrefab, place, Quaternion.identity);
 		}
 	}
 }

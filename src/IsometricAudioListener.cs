@@ -13,7 +13,7 @@ public class IsometricAudioListener : MonoBehaviour
 		// runs.
 		if (listenerPosition == null)
 		{
-			listenerPosition = (GameObject.FindGameObjectWithTag("Player") as GameObject).transform;
+			listenerPosition = GameObject.FindGameObjectWithTag("Player").transform;
 		}
 		
 		if (listenerRotation == null)
