@@ -19,6 +19,6 @@ public class CombatSettings : ScriptableObject {
     
     static public void Init(){
         // Forces the load now, and throws here if the asset is missing.
-        float a = data.dodgeForceCurve.Evaluate(0);
+        data.dodgeForceCurve.Evaluate(0);
     }
 }

@@ -477,9 +477,7 @@ public class ContinentGenerator : MonoBehaviour
 		var variationScale = 16f;
 		var temperatureScale = 9f;
 		
-		// equatorY is never read; the temperature falls off linearly from y = 0 (warm) to the top
-		// (cold).
-		var equatorY = (int)(sizey*equatorOffset);
+		// The temperature falls off linearly from y = 0 (warm) to the top (cold).
 		
 		var fbm = generateFBM (sizex, sizey,temperatureScale,variationScale);
 

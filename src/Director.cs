@@ -136,8 +136,7 @@ public class Director : MonoBehaviour {
 		baseRespawnCooldown = this.respawnCooldown;
 		CombatSettings.Init();
 		
-		GameObject gui = (GameObject) Instantiate(GUIPrefab, Vector3.zero, Quaternion.identity);
-		GameObject go = GameObject.Find("StartChunk");	
+		Instantiate(GUIPrefab, Vector3.zero, Quaternion.identity);
 		
 		playerGUI = GameObject.Find("PlayerGUI").transform;
 		playerStart = GameObject.Find("PlayerStart").transform;
@@ -244,8 +243,7 @@ public class Director : MonoBehaviour {
 				this.respawnText[i].gameObject.SetActiveRecursively(false);
 				playerDudes[i - 1] = playerP.GetComponent(typeof(Dude)) as Dude;
 
-				GameObject swordPrefab = null;
-				swordPrefab = GetWeaponPrefab(playerWeaponNames[i]); 
+				GameObject swordPrefab = GetWeaponPrefab(playerWeaponNames[i]); 
 				
 				if (swordPrefab != null) {
 					var swordzDude = playerP.GetComponent(typeof(SwordzDude)) as SwordzDude;
@@ -406,7 +404,6 @@ public class Director : MonoBehaviour {
 		
 		// Sanity checks for players going off screen
 		for (int i = 1; i <= 4; i++) {
-			GameObject ghost = playerGhosts[i];
 			// This is skipped in the editor. A player more than maxStrayDist (10) from the camera
 			// center on the ground plane is moved to the center, 0.5 up.
 			if (!Application.isEditor && activePlayers[i - 1]) {

@@ -152,7 +152,6 @@ public class Director_title : MonoBehaviour
 					
 					Transform menu = multiplayerMenu.Find("Player_" + (i + 1));
 					
-					Transform press = menu.Find("press");
 					menu.gameObject.SetActiveRecursively(false);
 				}
 			}

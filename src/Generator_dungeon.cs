@@ -94,12 +94,9 @@ public class Generator_dungeon: MonoBehaviour
 		for (int i = 0; i < mainRooms; i++)
 		{
 			float turnDir = 0;
-			bool isJunction = false;
 			GameObject prefab;
 			
-			isJunction = i > 1 && (i+1) % mainLimbSize == 0;
-			
-			bool mustJunct = i > 1 && (i+1) % mainLimbSize == 0;
+			bool isJunction = i > 1 && (i+1) % mainLimbSize == 0;
 			// A turn needs at least one straight room since the last turn, so two turn pieces are
 			// never placed back to back.
 			if (!isJunction && Random.value <= turnChance && turnHistory >= 1)
@@ -270,7 +267,7 @@ public class Generator_dungeon: MonoBehaviour
 				// whole multiple of roomSize along an axis.
 				if (!wheres.Contains(spot))
 				{
-					Object em = Object.Instantiate(emptyChunkPrefab, spot, Quaternion.identity);
+					Object.Instantiate(emptyChunkPrefab, spot, Quaternion.identity);
 					wheres.Add(spot);
 				}
 			}
@@ -280,7 +277,7 @@ public class Generator_dungeon: MonoBehaviour
 		// Chunks whose name contains "empty" get a second empty chunk spawned at the same spot.
 		foreach (Vector3 place in junctionPlaces)
 		{
-			Object em = Object.Instantiate(emptyChunkPrefab, place, Quaternion.identity);
+			Object.Instantiate(emptyChunkPrefab, place, Quaternion.identity);
 		}
 	}
 }

@@ -93,9 +93,6 @@ public class ItemPickup : MonoBehaviour
 		
 		Debug.Log("Picking up a "+item.displayName);
 		
-		Vector3 savedPos = Vector3.zero;
-		Quaternion savedRot = Quaternion.identity;
-		
 		guy.OnPickup(item.transform);
 		
 		if (pickupEffect != null)

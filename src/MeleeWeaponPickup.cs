@@ -57,9 +57,6 @@ public class MeleeWeaponPickup : MonoBehaviour
 		
 		Debug.Log("Picking up a "+meleeWeapon.weaponName);
 		
-		Vector3 savedPos = Vector3.zero;
-		Quaternion savedRot = Quaternion.identity;
-		
 		// The trail is switched off before the weapon is handed over to the player.
 		meleeWeapon.trail.gameObject.SetActive(false);
 		

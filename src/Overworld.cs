@@ -170,10 +170,9 @@ public class Overworld : MonoBehaviour
 					chunk.transform.parent = scenery;
 					chunk.transform.localPosition = pos;
 
-					string blockType = "grass";
 					// Biomes returned as "ocean" have no material, but the 0.05 height check keeps
 					// sea cells out of this code.
-					blockType = GetBiome(grid[x,y],continentGen.temperatureGrid[x,y],continentGen.moistureGrid[x,y]);
+					string blockType = GetBiome(grid[x,y],continentGen.temperatureGrid[x,y],continentGen.moistureGrid[x,y]);
 
 					chunk.renderer.material = blockTypeMaterialMap[blockType];
 				}

@@ -16,7 +16,6 @@ public class TerrainGen : MonoBehaviour
 	{
 		int completed = 0;
 		// dimensions.y counts rows along z, not height; for example 10 by 5 gives 50 blocks.
-		int total = (int)(dimensions.x*dimensions.y);
 		
 		for(int z = 0; z < dimensions.y; z ++)
 		{
