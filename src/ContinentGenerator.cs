@@ -256,13 +256,13 @@ public class ContinentGenerator : MonoBehaviour
 		
 		int i;
 		
-		float H = 3f,
-		ko = 0.6f,
-		nztaves = 5f,
+		float scaleMag = 3f,
+		H = 0.6f,
+		octaves = 5f,
 		offset = 0f,
 		riftHeight = 10.0f;
 
-		var fractalNoise = new FractalNoise(ko, H, nztaves, new Perlin());
+		var fractalNoise = new FractalNoise(H, scaleMag, octaves, new Perlin());
 		var rmapData = new RMDMap(width,height,false);
 		
 		var points = new List<Vector2>();
@@ -270,7 +270,7 @@ public class ContinentGenerator : MonoBehaviour
 		var numMediterraneanSeas = innerSeas;
 		// Half of these lines start on the left or right edge and half on the top or bottom. Land
 		// height grows with distance from the nearest line point, so the lines carve coastlines.
-		var randomLinesToDuDNorthAndSouth = UnityEngine.Random.Range(12, 20);
+		var randomLinesToDrawNorthAndSouth = UnityEngine.Random.Range(12, 20);
 		
 		var randomLinePointCountRange = new[] { 5, 10 };
 		// Each segment is 5 to 10 percent of the width long, e.g. 3.2 to 6.4 cells on a 64-wide
@@ -278,10 +278,10 @@ public class ContinentGenerator : MonoBehaviour
 		var randomLinePixelDisplacementRange = new[] { sizex*0.05f, sizex*0.10f };
 
 		//draw lines across the north and south sides
-		for (i = 0; i < randomLinesToDuDNorthAndSouth; i++)
+		for (i = 0; i < randomLinesToDrawNorthAndSouth; i++)
 		{
 			Vector2 origin;
-			if (i < (randomLinesToDuDNorthAndSouth / 2))
+			if (i < (randomLinesToDrawNorthAndSouth / 2))
 			{
 				var origin_x = 0.0f;
 				if (UnityEngine.Random.value < 0.5f) origin_x = sizex;

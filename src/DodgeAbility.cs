@@ -78,9 +78,9 @@ public class DodgeAbility : DudeAbility
 				dude.RawMotion( s * transform.forward);
 			} else {
 				f *= 0.004f * CombatSettings.data.dodgeForceCurve.Evaluate(t);
-				Vector3 go = f * dude.transform.forward;
-				go.y = 0;
-				dude.AddForce(go);
+				Vector3 force = f * dude.transform.forward;
+				force.y = 0;
+				dude.AddForce(force);
 			}
 		} else if(swordzDude.status.dodgingRecovery) {
 			t = (Time.fixedTime - dodgeRecoveryStartTime) / dodgeRecovery;

@@ -14,7 +14,7 @@ public class EnemyScaler : MonoBehaviour {
 	// static values
 	private float scaleHP = 2.0f;
 	private float scaleMoveSpeed = 1.5f;
-	private float scaleTelepgraph = 0.75f;
+	private float scaleTelegraph = 0.75f;
 	private float scaleDamage = 2.0f;
 	private float addStunResist = 1.0f;
     
@@ -34,7 +34,7 @@ public class EnemyScaler : MonoBehaviour {
 		dude.moveSpeed *= eliteness * scaleMoveSpeed;
 		
 		// update telegraph rate
-		swordz.telegraphRate *= scaleTelepgraph / eliteness;
+		swordz.telegraphRate *= scaleTelegraph / eliteness;
 		
 		// update stun resist
 		swordz.stunResistance += eliteness * addStunResist;

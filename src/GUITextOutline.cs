@@ -19,7 +19,7 @@ public class GUITextOutline : MonoBehaviour {
 	void CreateOutline(GameObject baseText) {
 		
 		// Four copies offset by spacing pixels up, down, left and right.
-		Vector2[] ops = new Vector2[4] {
+		Vector2[] offsets = new Vector2[4] {
 				new Vector2(0, spacing), new Vector2(0, -spacing), new Vector2(-spacing, 0), new Vector2(spacing, 0)
 		
 		};
@@ -28,13 +28,13 @@ public class GUITextOutline : MonoBehaviour {
 		// outline children already attached to it.
 		GameObject newText = Instantiate(baseText, baseText.transform.position, baseText.transform.rotation) as GameObject;
 		
-		foreach (Vector2 o in ops) {
+		foreach (Vector2 offset in offsets) {
 
-			GameObject newText2 = Instantiate(newText, newText.transform.position, newText.transform.rotation) as GameObject;
-			newText2.name = "GUI Text Outline";
-			newText2.transform.parent = baseText.transform;
-			newText2.guiText.pixelOffset = o;
-			newText2.guiText.font = outlineFont;
+			GameObject outline = Instantiate(newText, newText.transform.position, newText.transform.rotation) as GameObject;
+			outline.name = "GUI Text Outline";
+			outline.transform.parent = baseText.transform;
+			outline.guiText.pixelOffset = offset;
+			outline.guiText.font = outlineFont;
 
 		}
 		Destroy(newText);

@@ -70,8 +70,8 @@ public class Generator_dungeon: MonoBehaviour
 		string adj2 = adjectives[Random.Range(0, adjectives.Length)]+" ";
 		string place1 = placenames[Random.Range(0, placenames.Length)]+" ";
 		
-		int finnum = Random.Range(0, possibilities.Length);
-		string name = string.Format(possibilities[finnum], adj1, noun1, pronoun1, title1, abstract1, adj2, place1);
+		int choice = Random.Range(0, possibilities.Length);
+		string name = string.Format(possibilities[choice], adj1, noun1, pronoun1, title1, abstract1, adj2, place1);
 		name = name.Trim();
 		return name;
 	}
@@ -171,11 +171,11 @@ public class Generator_dungeon: MonoBehaviour
 				// back and undoes the rotation so the main path carries on unchanged.
 				theTurtle.Rotate(0, temprot, 0);
 				theTurtle.Translate(0, 0, roomSize);
-				GameObject sour = sideChunkPrefabs[Random.Range(0, sideChunkPrefabs.Length)];
+				GameObject sidePrefab = sideChunkPrefabs[Random.Range(0, sideChunkPrefabs.Length)];
 
 				RoomData sideRoomData = new RoomData()
 				{
-					roomTypeName = sour.name,
+					roomTypeName = sidePrefab.name,
 					position = SerializedData.BaseData.StoreFakeVector2(theTurtle.position),
 					yRotation = (int)theTurtle.rotation.eulerAngles.y
 				};

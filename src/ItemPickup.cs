@@ -79,11 +79,11 @@ public class ItemPickup : MonoBehaviour
 		// If tokens fall short, nothing is taken and the pickup stays in the world.
 		if (item.cost > 0)
 		{
-			Director direc = Director.GetSingleton();
+			Director director = Director.GetSingleton();
 			
-			if (direc.tokens >= item.cost)
+			if (director.tokens >= item.cost)
 			{
-				direc.AddTokens(-item.cost);
+				director.AddTokens(-item.cost);
 			}
 			else
 			{

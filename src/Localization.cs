@@ -81,35 +81,35 @@ public static class Localization
 		}
 		else
 		{
-			TextMesh tex = gameObject.GetComponent(typeof(TextMesh)) as TextMesh;
+			TextMesh textMesh = gameObject.GetComponent(typeof(TextMesh)) as TextMesh;
 			
-			if (tex != null)
+			if (textMesh != null)
 			{
-				TryTranslate(gameObject, tex.text);
+				TryTranslate(gameObject, textMesh.text);
 			}
 		}
 	}
 	
 	public static void TryTranslate(GameObject gameObject, string keyName)
 	{
-		TextMesh tezt = gameObject.GetComponent(typeof(TextMesh)) as TextMesh;
+		TextMesh textMesh = gameObject.GetComponent(typeof(TextMesh)) as TextMesh;
 		
 		SetFont(gameObject);
 		
-		string datresult = Get(keyName);
+		string translation = Get(keyName);
 		if (gameObject.guiText != null)
 		{
-			gameObject.guiText.text = datresult;
+			gameObject.guiText.text = translation;
 		}
-		else if (tezt != null)
+		else if (textMesh != null)
 		{
-			tezt.text = datresult;
+			textMesh.text = translation;
 		}
 	}
 	
 	public static void SetFont(GameObject gameObject)
 	{
-		TextMesh tezt = gameObject.GetComponent(typeof(TextMesh)) as TextMesh;
+		TextMesh textMesh = gameObject.GetComponent(typeof(TextMesh)) as TextMesh;
 		
 		// Only Russian changes fonts; other languages keep the font assigned in the scene.
 		if (currentLanguage == "ru")
@@ -131,14 +131,14 @@ public static class Localization
 					mat = "_steel";
 				}
 			}
-			else if (tezt != null)
+			else if (textMesh != null)
 			{
-				if (tezt.font.name.Contains("32"))
+				if (textMesh.font.name.Contains("32"))
 				{
 					size = "32";
 				}
 				
-				if (tezt.renderer.sharedMaterial.name.Contains("teel"))
+				if (textMesh.renderer.sharedMaterial.name.Contains("teel"))
 				{
 					mat = "_steel";
 				}
@@ -163,10 +163,10 @@ public static class Localization
 				gameObject.guiText.font = font;
 				gameObject.guiText.material = material;
 			}
-			else if (tezt != null)
+			else if (textMesh != null)
 			{
-				tezt.font = font;
-				tezt.renderer.sharedMaterial = material;
+				textMesh.font = font;
+				textMesh.renderer.sharedMaterial = material;
 			}
 		}
 	}

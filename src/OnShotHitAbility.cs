@@ -19,10 +19,10 @@ public class OnShotHitAbility : MonoBehaviour
 			// coinChance is not read.
 			if (data.victim.CompareTag("EnemyMob"))
 			{
-				DamageEvent xtreme = new DamageEvent();
-				xtreme.damage = extraWrath;
+				DamageEvent extraDamage = new DamageEvent();
+				extraDamage.damage = extraWrath;
 				
-				Director.GetSingleton().SendMessage("OnDamageDealt", xtreme);
+				Director.GetSingleton().SendMessage("OnDamageDealt", extraDamage);
 			}
 		}
 	}

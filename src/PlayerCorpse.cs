@@ -22,14 +22,14 @@ public class PlayerCorpse : MonoBehaviour
 		flick.timeOn = 0.8f;
 		flick.timeOff = 0.2f;
 		
-		TextMesh tezt = label.GetComponent<TextMesh>();
-		tezt.text = Localization.Get("HELP!");
+		TextMesh textMesh = label.GetComponent<TextMesh>();
+		textMesh.text = Localization.Get("HELP!");
 		
 		// Adds a trigger sphere when no collider exists, so the corpse can be grabbed.
 		if (this.collider == null)
 		{
-			SphereCollider graarw = this.gameObject.AddComponent<SphereCollider>();
-			graarw.isTrigger = true;
+			SphereCollider trigger = this.gameObject.AddComponent<SphereCollider>();
+			trigger.isTrigger = true;
 		}
 	}
 	

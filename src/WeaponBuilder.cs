@@ -170,16 +170,16 @@ public class WeaponBuilder : MonoBehaviour {
 	/// </summary>
 	public GameObject MakePart(Mesh mymesh, Material material, Color[] colors) {
 		
-		GameObject Object = new GameObject();
-		Object.name = mymesh.name;
-		MeshFilter mf = Object.AddComponent(typeof(MeshFilter)) as MeshFilter;
-		MeshRenderer mr = Object.AddComponent(typeof(MeshRenderer)) as MeshRenderer;
+		GameObject part = new GameObject();
+		part.name = mymesh.name;
+		MeshFilter mf = part.AddComponent(typeof(MeshFilter)) as MeshFilter;
+		MeshRenderer mr = part.AddComponent(typeof(MeshRenderer)) as MeshRenderer;
 		
 		mf.mesh = mymesh;
 		MeshUtils.WeaponColor(mf.mesh, new Color[] { colors[0], colors[1], colors[2] });
 		mr.sharedMaterial = material;
 		
-		return Object;
+		return part;
 	}
 
 	void Serialize () {
@@ -272,12 +272,12 @@ public class WeaponBuilder : MonoBehaviour {
 	/// </summary>
 	public GameObject MakePart(GameObject partPrefab, Material material, Color[] colors) {
 		
-		GameObject Object = Instantiate(partPrefab, transform.position, transform.rotation) as GameObject;
-		Object = MeshUtils.ProcessOriginAlignedFBX(Object);
-		MeshFilter mf = Object.GetComponentInChildren<MeshFilter>();
-		MeshRenderer mr = Object.GetComponentInChildren<MeshRenderer>();
+		GameObject part = Instantiate(partPrefab, transform.position, transform.rotation) as GameObject;
+		part = MeshUtils.ProcessOriginAlignedFBX(part);
+		MeshFilter mf = part.GetComponentInChildren<MeshFilter>();
+		MeshRenderer mr = part.GetComponentInChildren<MeshRenderer>();
 		MeshUtils.WeaponColor(mf.mesh, new Color[] { colors[0], colors[1], colors[2] });
 		mr.sharedMaterial = material;
-		return Object;
+		return part;
 	}
 }

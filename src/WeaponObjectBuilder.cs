@@ -109,10 +109,10 @@ public class WeaponObjectBuilder : MonoBehaviour {
 	/// </summary>
 	public GameObject MakePart(GameObject partPrefab, Material material, Color[] colors) {
 		
-		GameObject Object = Instantiate(partPrefab, transform.position, transform.rotation) as GameObject;
-		Object = MeshUtils.ProcessOriginAlignedFBX(Object);
-		MeshFilter[] mfs = Object.GetComponentsInChildren<MeshFilter>();
-		MeshRenderer[] mrs = Object.GetComponentsInChildren<MeshRenderer>();
+		GameObject part = Instantiate(partPrefab, transform.position, transform.rotation) as GameObject;
+		part = MeshUtils.ProcessOriginAlignedFBX(part);
+		MeshFilter[] mfs = part.GetComponentsInChildren<MeshFilter>();
+		MeshRenderer[] mrs = part.GetComponentsInChildren<MeshRenderer>();
 		
 		foreach(MeshRenderer mr in mrs) {
 			mr.sharedMaterial = material;
@@ -122,6 +122,6 @@ public class WeaponObjectBuilder : MonoBehaviour {
 			MeshUtils.WeaponColor(mf.mesh, new Color[] { colors[0], colors[1], colors[2] });
 		}
 		
-		return Object;
+		return part;
 	}
 }
