@@ -477,10 +477,9 @@ public class ContinentGenerator : MonoBehaviour
 		var variationScale = 16f;
 		var temperatureScale = 9f;
 		
-		// The temperature falls off linearly from y = 0 (warm) to the top (cold).
-		
 		var fbm = generateFBM (sizex, sizey,temperatureScale,variationScale);
 
+		// The temperature falls off linearly from y = 0 (warm) to the top (cold).
 		for (int y = sizey-1; y >= 0; y--) {
 			float temp = 1.0f-((float)y / sizey);
 			temp = Mathf.Min(temp, maxTemp);
